@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void CageBrokenHandler();
-
 [RequireComponent(typeof(FrameController))]
 public class LockedGoat : MachinePart {
 	

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void AddPointsHandler (float points);
-
 public class MachinePart : MonoBehaviour {
 	
 	public event AddPointsHandler AddPoints;

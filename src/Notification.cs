@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void NotificationClosedHandler();
-
 /// <summary>
 /// Base for all pop-ups. Subscribers to NotificationClosed run before the object is destroyed.
 /// </summary>

@@ -3,14 +3,12 @@ using UnityEngine;
 /// <summary>
 /// PlayerPrefs key names; changing a value orphans data already saved under the old name.
 /// </summary>
-public class PlayerPrefKeys {
+public static partial class PlayerPrefKeys {
 
 	public static readonly string musicMute = "MusicMute";
 	public static readonly string fxMute = "FxMute";
 
 	public static readonly string canGoToLevels = "CanGoToLevels";
-	public static readonly string isFromLevel = "IsFromLevel";
 
 	public static readonly string introCutScene = "IntroCutScene";
-	public static readonly string seenHowToPlay = "SeenHowToPlay";
 }

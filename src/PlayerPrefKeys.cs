@@ -4,7 +4,7 @@ using UnityEngine;
 /// Keys under which progress and settings are stored in PlayerPrefs. Renaming one makes existing
 /// saves unreadable under it.
 /// </summary>
-public static class PlayerPrefKeys
+public static partial class PlayerPrefKeys
 {
 	/// <summary>
 	/// One score key per level, 20 in all, indexed from 0 for level 1.

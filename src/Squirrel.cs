@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public delegate void SquirrelDiedHandler ();
-
 [RequireComponent(typeof(FrameController))]
 public class Squirrel : MachinePart {
 	

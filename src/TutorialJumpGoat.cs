@@ -1,9 +1,5 @@
 using UnityEngine;
 
-public delegate void TutorialGoatDiedHandler();
-public delegate void TutorialGoatSelectedHandler(TutorialJumpGoat goat);
-public delegate void TutorialGoatDownFromTreeHandler();
-
 
 
 [RequireComponent(typeof(FrameController))]

@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public delegate void TutorialAtMachineHandler();
-public delegate void TutorialAtTreeHandler();
-public delegate void TutorialAtSelectedHandler();
-public delegate void TutorialAtJumpHandler();
-public delegate void TutorialAtEndHandler();
-public delegate void TutorialAtUnlockedHandler();
-public delegate void TutorialAtOptionsHandler();
-
 /// <summary>
 /// Runs the tutorial as a chain of camera events and notifications; each closed notification starts
 /// the next camera step, ending in a scene load.
