@@ -120,7 +120,7 @@ public class GoatSelectionController : MonoBehaviour {
             
             // Locked tiles show their lock texture and ignore presses, but stay in the array so
             // indices keep matching goatNames.
-            goatButtons[g] = new GoatButton (goats[g], goatLabels[g], selectedBorders[g], selectedText[g], questionMarkTexture, lockTexture, goatLocked[g], goatNames[g], goatLevels[g], goatTypes[g]);
+            goatButtons[g] = new GoatButton (goats[g], goatLabels[g], selectedBorders[g], selectedText[g], lockTexture, questionMarkTexture, goatLocked[g], goatNames[g], goatLevels[g], goatTypes[g]);
             
             goatButtons[g].setColor(color);
         }

@@ -263,7 +263,7 @@ public class LevelController : MonoBehaviour {
 		}
 
 		//display point notifications
-		StartCoroutine(notificationManager.DisplayPointNotifications());
+		ShowPointNotifications(goats);
 		
 		if (currentPoints > highScore) {
 			PlayerPrefs.SetInt("highScore" + levelNumber, currentPoints);

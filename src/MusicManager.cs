@@ -19,6 +19,7 @@ public class MusicManager : MonoBehaviour {
 		if (instance == null) {
 			instance = this;
 			DontDestroyOnLoad(this);
+			audio.mute = IsMuted();
 		} else {
 			Destroy(gameObject);
 		}
@@ -32,6 +33,27 @@ public class MusicManager : MonoBehaviour {
 	public static MusicManager GetInstance()
 	{
 		return instance;
+	}
+
+	/// <summary>
+	/// The mute state is kept in PlayerPrefs, so it survives scene loads and restarts.
+	/// </summary>
+	public bool IsMuted()
+	{
+		return PlayerPrefs.GetInt(PlayerPrefKeys.musicMute, 0) == 1;
+	}
+
+	/// <summary>
+	/// Unmuting also asks for the given type's music, in case none is playing.
+	/// </summary>
+	public void ToggleMute(MusicType musicType)
+	{
+		bool muted = !IsMuted();
+		PlayerPrefs.SetInt(PlayerPrefKeys.musicMute, muted ? 1 : 0);
+		audio.mute = muted;
+		if (!muted) {
+			PlayMusic(musicType);
+		}
 	}
 
 	void Start () {

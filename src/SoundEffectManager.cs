@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum SfxType { Lightning, Shroom, ProjectileHit, DirtHit, GoatDie, SquirrelDie, CageBreak, MoneyEarned, Button };
+
 /// <summary>
 /// Single sound player kept across scene loads; later copies destroy themselves.
 /// </summary>
@@ -17,6 +19,12 @@ public class SoundEffectManager : MonoBehaviour {
 	public AudioClip cageBreak;
 	public AudioClip moneyEarned;
 	public AudioClip buttonPress;
+	public AudioClip goatSelected;
+	public AudioClip goatIdle;
+	public AudioClip goatJump;
+	public AudioClip goatCollide;
+	public AudioClip goatShoot;
+	public AudioClip machinePartDestroyed;
 
 	void Awake()
 	{
@@ -66,6 +74,59 @@ public class SoundEffectManager : MonoBehaviour {
 	public void PlayCageBreak()
 	{
 		this.audio.PlayOneShot(cageBreak);
+	}
+
+	public void PlayGoatSelected()
+	{
+		this.audio.PlayOneShot(goatSelected);
+	}
+
+	public void PlayGoatIdle()
+	{
+		this.audio.PlayOneShot(goatIdle);
+	}
+
+	public void PlayGoatJump()
+	{
+		this.audio.PlayOneShot(goatJump);
+	}
+
+	public void PlayGoatCollide()
+	{
+		this.audio.PlayOneShot(goatCollide);
+	}
+
+	public void PlayGoatShoot()
+	{
+		this.audio.PlayOneShot(goatShoot);
+	}
+
+	public void PlayMachinePartCollide()
+	{
+		this.PlaySfx(SfxType.ProjectileHit);
+	}
+
+	public void PlayMachinePartDestroyed()
+	{
+		this.audio.PlayOneShot(machinePartDestroyed);
+	}
+
+	public void PlayRobotSquirrelDestroy()
+	{
+		this.PlaySfx(SfxType.SquirrelDie);
+	}
+
+	/// <summary>
+	/// Plays a clip that the caller holds, such as a projectile's hit sounds.
+	/// </summary>
+	public void PlayAudioClip(AudioClip clip)
+	{
+		this.audio.PlayOneShot(clip);
+	}
+
+	public void PlayAudioClip(AudioClip clip, float volume)
+	{
+		this.audio.PlayOneShot(clip, volume);
 	}
 
 	void PlaySfx(SfxType sound)

@@ -223,7 +223,7 @@ public class TutorialJumpGoat : MonoBehaviour {
 	}
 	
 	protected bool canSelect() {
-		return true;
+		return ((TutorialLevelController) FindObjectOfType(typeof(TutorialLevelController))).canSelectGoat();
 	}
 	
 	// Generic function for selecting a goat. Called from jump processing method
