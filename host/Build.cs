@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -49,5 +50,79 @@ public static class Build {
 	public static GameObject Child(GameObject parent, GameObject child) {
 		child.transform.parent = parent.transform;
 		return child;
+	}
+
+	/// <summary>
+	/// A blank texture the scene sets itself (not one a script loads).
+	/// </summary>
+	public static Texture2D Tex(string name) {
+		Texture2D texture = new Texture2D();
+		texture.name = name;
+		return texture;
+	}
+
+	/// <summary>
+	/// A drawn box at a world position: a Renderer, and a Collider when solid.
+	/// </summary>
+	public static GameObject Shape(string name, Vector3 position, Vector3 scale, bool solid) {
+		GameObject go = Object(name, position, scale);
+		go.AddComponent<Renderer>();
+		if (solid) {
+			go.AddComponent<Collider>();
+		}
+		return go;
+	}
+
+	/// <summary>
+	/// A TextMesh with its Renderer at a world position.
+	/// </summary>
+	public static TextMesh Mesh(string name, string text, Vector3 position) {
+		GameObject go = Object(name, position, new Vector3(1, 1, 1));
+		if (go.renderer == null) {
+			go.AddComponent<Renderer>();
+		}
+		TextMesh mesh = go.AddComponent<TextMesh>();
+		mesh.text = text;
+		return mesh;
+	}
+
+	/// <summary>
+	/// A perspective camera tagged MainCamera.
+	/// </summary>
+	public static Camera MainCamera(string name, Vector3 position) {
+		GameObject go = Object(name, position, new Vector3(1, 1, 1));
+		go.tag = "MainCamera";
+		return go.AddComponent<Camera>();
+	}
+
+	/// <summary>
+	/// The music prefab: one MusicManager (tag MusicManager) with an AudioSource holding the menu music.
+	/// </summary>
+	public static GameObject Music() {
+		GameObject go = new GameObject("music");
+		go.tag = GameObjectTags.MusicManager;
+		AudioSource source = go.AddComponent<AudioSource>();
+		MusicManager manager = go.AddComponent<MusicManager>();
+		manager.menuMusic = Clip("menuMusic");
+		manager.levelMusic = Clip("levelMusic");
+		source.clip = manager.menuMusic;
+		return Engine.MakePrefab(go);
+	}
+
+	/// <summary>
+	/// The sound effects prefab: a SoundEffectManager with an AudioSource and a blank clip, named
+	/// after its field, in every clip field, and four degradation noises.
+	/// </summary>
+	public static GameObject SoundEffects() {
+		GameObject go = new GameObject("soundEffects");
+		go.AddComponent<AudioSource>();
+		SoundEffectManager manager = go.AddComponent<SoundEffectManager>();
+		foreach (FieldInfo field in typeof(SoundEffectManager).GetFields()) {
+			if (field.FieldType == typeof(AudioClip)) {
+				field.SetValue(manager, Clip(field.Name));
+			}
+		}
+		manager.degradationNoises = new AudioClip[] { Clip("degradation1"), Clip("degradation2"), Clip("degradation3"), Clip("degradation4") };
+		return Engine.MakePrefab(go);
 	}
 }

@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Globalization;
 using System.Reflection;
 
@@ -72,6 +73,13 @@ namespace UnityEngine {
 		/// records, screen size and platform.
 		/// </summary>
 		public static void Reset() {
+			// Marked removed, so statics that still point at them (a script's instance) read null.
+			foreach (GameObject go in objects.Concat(prefabs)) {
+				go.removed = true;
+				foreach (Component c in go.components) {
+					c.removed = true;
+				}
+			}
 			objects.Clear();
 			prefabs.Clear();
 			builders.Clear();
