@@ -97,7 +97,7 @@ lines starting with # are skipped; mainMenu has run one frame before the first):
 		return Directory.GetCurrentDirectory();
 	}
 
-	static void Command(string line) {
+	public static void Command(string line) {
 		string[] words = line.Split(new char[] {' ', '\t'}, StringSplitOptions.RemoveEmptyEntries);
 		string rest = line.Substring(words[0].Length).Trim();
 		Vector3 point;

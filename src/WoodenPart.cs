@@ -117,8 +117,12 @@ public class WoodenPart : MachinePart {
 		}
 			
 		SpawnDamageIndicator ();
-		// Points come only from this Destroy; burning bypasses the hit point check in ApplyDamage.
-		GivePoints ();
+		// Burning bypasses the hit point check in ApplyDamage, so a burnt part is paid here; a part
+		// broken by a hit was already paid there.
+		if (!dead) {
+			dead = true;
+			GivePoints ();
+		}
 		DestroyedEffect de = gameObject.GetComponent<DestroyedEffect> ();
 		if (de != null) {
 			de.PlayEffect();

@@ -314,6 +314,8 @@ namespace UnityEngine {
 	/// </summary>
 	public class ParticleEmitter : Component {
 		public bool emit = true;
+		/// <summary>Emits one batch of minEmission to maxEmission particles at once, then stops.</summary>
+		public bool oneShot;
 		public float minEmission = 10;
 		public float maxEmission = 10;
 		public float minEnergy = 1;
@@ -353,7 +355,10 @@ namespace UnityEngine {
 					live[i] = p;
 				}
 			}
-			if (emit) {
+			if (emit && oneShot) {
+				Emit((int)Random.Range(minEmission, maxEmission));
+				emit = false;
+			} else if (emit) {
 				owed += Random.Range(minEmission, maxEmission) * dt;
 				int n = (int)owed;
 				owed -= n;
