@@ -199,6 +199,14 @@ public static class LevelScenes {
 		camera.AddComponent<Screenshot>();
 		Stage();
 		LevelParts(index % 4);
+		// The level's points add up to its LevelUtility.levelScoresMax entry, as the header and the
+		// level list expect; the first squirrel carries what the parts leave.
+		float points = 0;
+		foreach (GameObject go in Engine.SceneObjects) {
+			MachinePart part = go.GetComponent<MachinePart>();
+			points += part != null ? part.PointAward : 0;
+		}
+		GameObject.Find("Squirrel1").GetComponent<Squirrel>().PointAward += LevelUtility.levelScoresMax[index] - points;
 
 		LevelController level = Build.Object("Level", Vector3.zero, Vector3.one).AddComponent<LevelController>();
 		level.startingPositions = (Vector3[])startingPositions.Clone();
