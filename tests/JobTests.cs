@@ -204,8 +204,8 @@ public class JobTests {
 		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefKeys.musicMute, 0));
 		Game.Click("info");
 		Game.Click("backTexture");
-		Assert.Equal(1, Game.All<MusicManager>().Length);
-		Assert.Equal(1, Game.All<SoundEffectManager>().Length);
+		Assert.Single(Game.All<MusicManager>());
+		Assert.Single(Game.All<SoundEffectManager>());
 		Assert.True(Game.All<MusicManager>()[0].audio.mute);
 		Game.Click("mute");
 		Assert.False(Game.All<MusicManager>()[0].audio.mute);
@@ -214,7 +214,7 @@ public class JobTests {
 		Game.Click(LevelUtility.levelNames[0]);
 		Game.Wait(2);
 		Assert.Contains("levelMusic", Engine.Sounds);
-		Assert.Equal(1, Game.All<MusicManager>().Length);
+		Assert.Single(Game.All<MusicManager>());
 	}
 
 	[Fact]

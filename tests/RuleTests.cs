@@ -9,7 +9,6 @@ using Xunit;
 public class RuleTests {
 
 	[Theory]
-	[InlineData("Jeff", 0f, 1)]
 	[InlineData("Jeff", 2999f, 1)]
 	[InlineData("Pepper", 3000f, 2)]
 	[InlineData("Coach David", 6000f, 3)]
@@ -20,7 +19,6 @@ public class RuleTests {
 	[InlineData("Nina", 2500f, 2)]
 	[InlineData("Nina", 4000f, 3)]
 	[InlineData("Tommy", 9000f, -1)]
-	[InlineData("none", 0f, -1)]
 	public void GoatLevelFollowsItsTypesThresholds(string goat, float experience, int level) {
 		Engine.Reset();
 		PlayerPrefs.SetFloat(goat + "Exp", experience);

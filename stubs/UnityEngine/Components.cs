@@ -75,13 +75,7 @@ namespace UnityEngine {
 		[NonSerialized] bool ownMaterial;
 
 		public Material material {
-			get {
-				if (!ownMaterial) {
-					materialField = materialField == null ? new Material() : new Material(materialField);
-					ownMaterial = true;
-				}
-				return materialField;
-			}
+			get { return Material.Own(ref materialField, ref ownMaterial); }
 			set {
 				materialField = value;
 				ownMaterial = true;
@@ -112,6 +106,15 @@ namespace UnityEngine {
 			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
+		/// <summary>A holder's material: its own copy (of field, or a new one) made on the first read.</summary>
+		internal static Material Own(ref Material field, ref bool own) {
+			if (!own) {
+				field = field == null ? new Material() : new Material(field);
+				own = true;
+			}
+			return field;
+		}
+
 		public void SetTexture(string propertyName, Texture texture) {
 			textures[propertyName] = texture;
 		}
@@ -123,11 +126,6 @@ namespace UnityEngine {
 
 		public void SetTextureScale(string propertyName, Vector2 scale) {
 			scales[propertyName] = scale;
-		}
-
-		public Vector2 GetTextureScale(string propertyName) {
-			Vector2 v;
-			return scales.TryGetValue(propertyName, out v) ? v : new Vector2(1, 1);
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) {
@@ -162,21 +160,12 @@ namespace UnityEngine {
 	/// An image asset.
 	/// </summary>
 	public class Texture : Object {
-		public int width;
-		public int height;
 	}
 
 	/// <summary>
 	/// A 2D image (blank: the stand-in keeps no pixels).
 	/// </summary>
 	public class Texture2D : Texture {
-		public Texture2D() {
-		}
-
-		public Texture2D(int width, int height) {
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	/// <summary>
@@ -215,13 +204,7 @@ namespace UnityEngine {
 
 		/// <summary>Reading it gives this text its own copy first, as the renderer's does.</summary>
 		public Material material {
-			get {
-				if (!ownMaterial) {
-					materialField = materialField == null ? new Material() : new Material(materialField);
-					ownMaterial = true;
-				}
-				return materialField;
-			}
+			get { return Material.Own(ref materialField, ref ownMaterial); }
 			set {
 				materialField = value;
 				ownMaterial = true;

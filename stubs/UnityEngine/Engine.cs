@@ -415,11 +415,6 @@ namespace UnityEngine {
 
 		/// <summary>Marks o for removal after delay seconds of scaled time.</summary>
 		internal static void Destroy(Object o, float delay) {
-			foreach (KeyValuePair<Object, double> due in pendingDestroy) {
-				if (ReferenceEquals(due.Key, o) && delay > 0) {
-					return;
-				}
-			}
 			pendingDestroy.Add(new KeyValuePair<Object, double>(o, time + delay));
 		}
 
@@ -473,11 +468,10 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Starts a coroutine: the body runs at once up to its first yield.</summary>
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string name) {
+		internal static void Start(MonoBehaviour owner, IEnumerator routine, string name) {
 			Coroutine co = new Coroutine(owner, routine, name);
 			coroutines.Add(co);
 			Step(co);
-			return co;
 		}
 
 		static void Step(Coroutine co) {
@@ -489,27 +483,21 @@ namespace UnityEngine {
 				more = false;
 			}
 			if (!more) {
-				co.done = true;
 				coroutines.Remove(co);
 				return;
 			}
 			object y = co.routine.Current;
 			co.resumeFrame = frameCount + 1;
-			co.resumeTime = 0;
-			co.waitFor = null;
 			WaitForSeconds w = y as WaitForSeconds;
-			if (w != null) {
-				co.resumeTime = time + w.seconds;
-			}
-			co.waitFor = y as Coroutine;
+			co.resumeTime = w != null ? time + w.seconds : 0;
 		}
 
 		static void RunCoroutines() {
 			foreach (Coroutine co in coroutines.ToArray()) {
-				if (co.done || co.owner.removed || !coroutines.Contains(co)) {
+				if (co.owner.removed || !coroutines.Contains(co)) {
 					continue;
 				}
-				if (frameCount < co.resumeFrame || time < co.resumeTime - 1e-6 || (co.waitFor != null && !co.waitFor.done)) {
+				if (frameCount < co.resumeFrame || time < co.resumeTime - 1e-6) {
 					continue;
 				}
 				Step(co);
@@ -519,7 +507,6 @@ namespace UnityEngine {
 		internal static void Stop(MonoBehaviour owner, string name) {
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.owner == (object)owner && co.name == name) {
-					co.done = true;
 					coroutines.Remove(co);
 				}
 			}

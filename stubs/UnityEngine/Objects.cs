@@ -55,10 +55,6 @@ namespace UnityEngine {
 			return base.GetHashCode();
 		}
 
-		public override string ToString() {
-			return name + " (" + GetType().FullName + ")";
-		}
-
 		/// <summary>Destroys o at the end of the frame.</summary>
 		public static void Destroy(Object o) {
 			Destroy(o, 0);
@@ -380,7 +376,6 @@ namespace UnityEngine {
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		/// <summary>The first active scene object with that name.</summary>
@@ -435,7 +430,6 @@ namespace UnityEngine {
 		public AudioSource audio { get { return m_gameObject.audio; } }
 		public Camera camera { get { return m_gameObject.camera; } }
 		public GUITexture guiTexture { get { return m_gameObject.guiTexture; } }
-		public GUIText guiText { get { return m_gameObject.guiText; } }
 		public ParticleEmitter particleEmitter { get { return m_gameObject.particleEmitter; } }
 
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
@@ -466,22 +460,22 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		[NonSerialized] internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) {
-			return Engine.Start(this, routine, null);
+		public void StartCoroutine(IEnumerator routine) {
+			Engine.Start(this, routine, null);
 		}
 
 		/// <summary>Starts the coroutine method of that name, with value when it takes one.</summary>
-		public Coroutine StartCoroutine(string methodName, object value) {
+		public void StartCoroutine(string methodName, object value) {
 			MethodInfo m = Engine.Method(GetType(), methodName);
 			if (m == null) {
 				throw new MissingMethodException(GetType().Name, methodName);
 			}
 			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null);
-			return Engine.Start(this, routine, methodName);
+			Engine.Start(this, routine, methodName);
 		}
 
-		public Coroutine StartCoroutine(string methodName) {
-			return StartCoroutine(methodName, null);
+		public void StartCoroutine(string methodName) {
+			StartCoroutine(methodName, null);
 		}
 
 		/// <summary>Stops the coroutines started by name with that name.</summary>
@@ -491,16 +485,14 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// A running coroutine; yielding it waits until it ends.
+	/// A running coroutine and when it resumes.
 	/// </summary>
-	public sealed class Coroutine : YieldInstruction {
+	sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string name;
-		internal bool done;
 		internal int resumeFrame;
 		internal double resumeTime;
-		internal Coroutine waitFor;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string name) {
 			this.owner = owner;
@@ -510,15 +502,9 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// Base of what coroutines yield.
-	/// </summary>
-	public class YieldInstruction {
-	}
-
-	/// <summary>
 	/// Resumes a coroutine after that many seconds of scaled time.
 	/// </summary>
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 
 		public WaitForSeconds(float seconds) {
