@@ -139,10 +139,8 @@ public static class LevelScenes {
 	/// A drawn box with a collider, and a rigidbody when it moves.
 	/// </summary>
 	static GameObject Body(string name, Vector3 position, Vector3 scale, string tag, bool moving) {
-		GameObject go = Build.Object(name, position, scale);
+		GameObject go = Build.Shape(name, position, scale, true);
 		go.tag = tag;
-		go.AddComponent<Renderer>().material = new Material();
-		go.AddComponent<Collider>();
 		if (moving) {
 			go.AddComponent<Rigidbody>();
 		}
@@ -186,10 +184,7 @@ public static class LevelScenes {
 	}
 
 	static GameObject MainCamera() {
-		GameObject go = Build.Object("Main Camera", new Vector3(treePosition.x, treePosition.y, -12), Vector3.one);
-		go.tag = "MainCamera";
-		go.AddComponent<Camera>();
-		return go;
+		return Build.MainCamera("Main Camera", new Vector3(treePosition.x, treePosition.y, -12)).gameObject;
 	}
 
 	static void BuildLevel(int index) {
@@ -222,7 +217,7 @@ public static class LevelScenes {
 			LockedGoat cage = Part<LockedGoat>("Caged" + goat, 26, 1, new Vector3(2, 2, 2), "CagedGoat", 3, 0);
 			cage.idleClips = new AudioClip[0];
 			GameObject lockBlock = Build.Child(cage.gameObject, Build.Object("Lock", new Vector3(26, 1, -1.1f), Vector3.one));
-			lockBlock.AddComponent<Renderer>().material = new Material();
+			lockBlock.AddComponent<Renderer>();
 			lockBlock.AddComponent<FrameController>();
 			lockBlock.AddComponent<LockBlock>();
 		}
@@ -265,7 +260,7 @@ public static class LevelScenes {
 			platform.rigidbody.useGravity = false;
 			platform.AddComponent<HingeJoint>();
 			GameObject connector = Build.Object("Connector", new Vector3(15, 3.5f, 0), new Vector3(0.5f, 5, 0.5f));
-			connector.AddComponent<Renderer>().material = new Material();
+			connector.AddComponent<Renderer>();
 			Motor motor = Part<Motor>("Motor", 12, 1, 4, 20);
 			motor.movingPlatforms = new GameObject[] {platform};
 			motor.connectors = new GameObject[] {connector};
