@@ -53,6 +53,25 @@ public static class Build {
 	}
 
 	/// <summary>
+	/// Makes the component's object a child of parent; returns the component.
+	/// </summary>
+	public static T Child<T>(GameObject parent, T component) where T : Component {
+		Child(parent, component.gameObject);
+		return component;
+	}
+
+	/// <summary>
+	/// A pop-up's root at the origin (so Instantiate at zero keeps its GUI in place) with the
+	/// AudioSource that Notification uses, and a background child.
+	/// </summary>
+	public static GameObject Note(string name, out GUITexture background) {
+		GameObject root = new GameObject(name);
+		root.AddComponent<AudioSource>();
+		background = Child(root, Gui("background", "Menu/notificationBackground", 0.5f, 0.5f, 0.6f, 0.5f));
+		return root;
+	}
+
+	/// <summary>
 	/// A blank texture the scene sets itself (not one a script loads).
 	/// </summary>
 	public static Texture2D Tex(string name) {

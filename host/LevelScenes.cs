@@ -289,24 +289,17 @@ public static class LevelScenes {
 	/// A notification's root (with the AudioSource the base class uses), its background and text.
 	/// </summary>
 	static GameObject Note(string name, out GUITexture background, out GUIText text, string words) {
-		GameObject root = new GameObject(name);
-		root.AddComponent<AudioSource>();
-		background = Child(root, Build.Gui("background", "Menu/notificationBackground", 0.5f, 0.5f, 0.6f, 0.5f));
-		text = Child(root, Build.Text("text", words, 0.25f, 0.68f));
+		GameObject root = Build.Note(name, out background);
+		text = Build.Child(root, Build.Text("text", words, 0.25f, 0.68f));
 		return root;
 	}
 
-	static T Child<T>(GameObject root, T component) where T : Component {
-		Build.Child(root, component.gameObject);
-		return component;
-	}
-
 	static GUITexture Ok(GameObject root) {
-		return Child(root, Build.Gui("ok", "Menu/okUnpressed", 0.5f, 0.32f, 0.12f, 0.1f));
+		return Build.Child(root, Build.Gui("ok", "Menu/okUnpressed", 0.5f, 0.32f, 0.12f, 0.1f));
 	}
 
 	static GUIText Label(GameObject root, string words) {
-		return Child(root, Build.Text("label", words, 0.25f, 0.72f));
+		return Build.Child(root, Build.Text("label", words, 0.25f, 0.72f));
 	}
 
 	static GameObject LevelEndPrefab() {
@@ -318,14 +311,14 @@ public static class LevelScenes {
 		note.extraLabel = text;
 		text.text = "A goat was left: gold goat!";
 		text.transform.position = new Vector3(0.3f, 0.4f, 0);
-		note.resultTexture = Child(root, Build.Gui("result", "Menu/awesome", 0.5f, 0.68f, 0.4f, 0.15f));
-		note.highScoreLabel = Child(root, Build.Text("endHighScoreLabel", "High score", 0.3f, 0.55f));
-		note.highScore = Child(root, Build.Text("endHighScore", "", 0.6f, 0.55f));
-		note.scoreLabel = Child(root, Build.Text("endScoreLabel", "Score", 0.3f, 0.48f));
-		note.score = Child(root, Build.Text("endScore", "", 0.6f, 0.48f));
-		note.back = Child(root, Build.Gui("back", "Menu/backUnpressed", 0.35f, 0.3f, 0.1f, 0.12f));
-		note.reset = Child(root, Build.Gui("reset", "Menu/retryUnpressed", 0.5f, 0.3f, 0.1f, 0.12f));
-		note.next = Child(root, Build.Gui("next", "Menu/nextUnpressed", 0.65f, 0.3f, 0.1f, 0.12f));
+		note.resultTexture = Build.Child(root, Build.Gui("result", "Menu/awesome", 0.5f, 0.68f, 0.4f, 0.15f));
+		note.highScoreLabel = Build.Child(root, Build.Text("endHighScoreLabel", "High score", 0.3f, 0.55f));
+		note.highScore = Build.Child(root, Build.Text("endHighScore", "", 0.6f, 0.55f));
+		note.scoreLabel = Build.Child(root, Build.Text("endScoreLabel", "Score", 0.3f, 0.48f));
+		note.score = Build.Child(root, Build.Text("endScore", "", 0.6f, 0.48f));
+		note.back = Build.Child(root, Build.Gui("back", "Menu/backUnpressed", 0.35f, 0.3f, 0.1f, 0.12f));
+		note.reset = Build.Child(root, Build.Gui("reset", "Menu/retryUnpressed", 0.5f, 0.3f, 0.1f, 0.12f));
+		note.next = Build.Child(root, Build.Gui("next", "Menu/nextUnpressed", 0.65f, 0.3f, 0.1f, 0.12f));
 		note.awesome = Resources.Load("Menu/awesome") as Texture;
 		note.niceTry = Resources.Load("Menu/niceTry") as Texture;
 		note.perfect = Resources.Load("Menu/perfect") as Texture;
@@ -359,7 +352,7 @@ public static class LevelScenes {
 		note.background = background;
 		note.text = text;
 		note.label = Label(root, "Level up!");
-		note.picture = Child(root, Build.Gui("picture", "Menu/goatPicture", 0.7f, 0.55f, 0.12f, 0.16f));
+		note.picture = Build.Child(root, Build.Gui("picture", "Menu/goatPicture", 0.7f, 0.55f, 0.12f, 0.16f));
 		note.okButton = Ok(root);
 		note.color = Color.white;
 		note.clip = Build.Clip("levelUp");
@@ -374,7 +367,7 @@ public static class LevelScenes {
 		note.background = background;
 		note.text = text;
 		note.label = Label(root, "New goat!");
-		note.picture = Child(root, Build.Gui("picture", "Menu/goatPicture", 0.7f, 0.55f, 0.12f, 0.16f));
+		note.picture = Build.Child(root, Build.Gui("picture", "Menu/goatPicture", 0.7f, 0.55f, 0.12f, 0.16f));
 		note.okButton = Ok(root);
 		note.color = Color.white;
 		note.clip = Build.Clip("goatUnlocked");
@@ -460,7 +453,7 @@ public static class LevelScenes {
 		JumpNotification jump = root.AddComponent<JumpNotification>();
 		jump.background = background;
 		jump.text = text;
-		jump.target = Child(root, Build.Gui("target", "Menu/target", 0.53f, 0.39f, 0.08f, 0.1f));
+		jump.target = Build.Child(root, Build.Gui("target", "Menu/target", 0.53f, 0.39f, 0.08f, 0.1f));
 		jump.color = white;
 		jump.targetColor = new Color(1, 0.3f, 0.3f);
 		notes[3] = Engine.MakePrefab(root);

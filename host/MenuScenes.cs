@@ -117,36 +117,20 @@ public static class MenuScenes {
 		end.quit = Build.Gui("quit", "Menu/rightButtonUnpressed", 0.92f, 0.08f, 0.1f, 0.1f);
 	}
 
-	/// <summary>
-	/// A pop-up's root at the origin (so Instantiate at zero keeps its GUI in place) with the
-	/// AudioSource that Notification uses, and a background child.
-	/// </summary>
-	static GameObject Note(string name, out GUITexture background) {
-		GameObject root = new GameObject(name);
-		root.AddComponent<AudioSource>();
-		background = Build.Gui("background", "Menu/notificationBackground", 0.5f, 0.5f, 0.6f, 0.5f);
-		Build.Child(root, background.gameObject);
-		return root;
-	}
-
 	static GUIText NoteText(GameObject root, string name, string words, float y) {
-		GUIText text = Build.Text(name, words, 0.25f, y);
-		Build.Child(root, text.gameObject);
-		return text;
+		return Build.Child(root, Build.Text(name, words, 0.25f, y));
 	}
 
 	/// <summary>
 	/// The pop-ups' ok sits below the tiles of goatSelect, so a tap on it hits no tile.
 	/// </summary>
 	static GUITexture NoteOk(GameObject root) {
-		GUITexture ok = Build.Gui("okButton", "Menu/okUnpressed", 0.5f, 0.1f, 0.12f, 0.1f);
-		Build.Child(root, ok.gameObject);
-		return ok;
+		return Build.Child(root, Build.Gui("okButton", "Menu/okUnpressed", 0.5f, 0.1f, 0.12f, 0.1f));
 	}
 
 	static GameObject LoadingPrefab() {
 		GUITexture background;
-		GameObject root = Note("loadingNotification", out background);
+		GameObject root = Build.Note("loadingNotification", out background);
 		LoadingNotification note = root.AddComponent<LoadingNotification>();
 		note.background = background;
 		note.text = NoteText(root, "text", "Loading...", 0.5f);
@@ -156,7 +140,7 @@ public static class MenuScenes {
 
 	static GameObject GoatSelectionPrefab() {
 		GUITexture background;
-		GameObject root = Note("goatSelectNotification", out background);
+		GameObject root = Build.Note("goatSelectNotification", out background);
 		GoatSelectionNotification note = root.AddComponent<GoatSelectionNotification>();
 		note.background = background;
 		note.label = NoteText(root, "label", "Choose your goats", 0.7f);
@@ -168,7 +152,7 @@ public static class MenuScenes {
 
 	static GameObject SelectGoatPrefab() {
 		GUITexture background;
-		GameObject root = Note("selectNotification", out background);
+		GameObject root = Build.Note("selectNotification", out background);
 		SelectGoatNotification note = root.AddComponent<SelectGoatNotification>();
 		note.background = background;
 		note.label = NoteText(root, "label", "No goat chosen", 0.7f);
