@@ -283,17 +283,7 @@ namespace UnityEngine {
 
 		/// <summary>Components on live, active, scene objects.</summary>
 		internal static IEnumerable<T> Live<T>() where T : Component {
-			List<T> found = new List<T>();
-			foreach (GameObject go in objects) {
-				if (!go.removed && go.ActiveInHierarchy) {
-					foreach (Component c in go.components) {
-						if (c is T && !c.removed) {
-							found.Add((T)c);
-						}
-					}
-				}
-			}
-			return found;
+			return LiveComponents().OfType<T>().Where(c => !c.removed).ToList();
 		}
 
 		/// <summary>
