@@ -163,6 +163,9 @@ public class CameraScrollScript : MonoBehaviour {
                 Input.mousePosition.x, Input.mousePosition.y, Mathf.Abs(camera.transform.position.z)));
 			
             startPositionScreen = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+            // As on the touch path, a click without movement gives a zero delta, so no fling.
+            lastPositionScreen = startPositionScreen;
+            endPositionScreen = startPositionScreen;
 			
             startTime = Time.time;
 			
@@ -173,8 +176,6 @@ public class CameraScrollScript : MonoBehaviour {
             endPositionWorld = camera.ScreenToWorldPoint(new Vector3(
                 Input.mousePosition.x, Input.mousePosition.y, Mathf.Abs(camera.transform.position.z)));
 			
-            // Unlike the touch path, the mouse press does not reset end and last positions, so a
-            // click can reuse values from the previous drag.
             lastPositionScreen = endPositionScreen;
             endPositionScreen = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
 			

@@ -113,6 +113,7 @@ public class MusicManager : MonoBehaviour {
 	{
 		// Short delay so quick successive requests collapse into the last one.
 		yield return new WaitForSeconds (0.1f);
+		StopCoroutine("FadeInMusic");
 		StopCoroutine("FadeOutMusic");
 		StartCoroutine("FadeOutMusic", newMusic);
 	}

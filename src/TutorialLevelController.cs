@@ -284,6 +284,7 @@ public class TutorialLevelController : MonoBehaviour
 	void GoatSelected (TutorialJumpGoat selectedGoat)
 	{
 		goat = selectedGoat;
+		atTree = false;
 		cameraController.FollowTarget (selectedGoat.transform);
 		cameraController.StartGoToJump ();
 		// Closing the tree notice here is what dismisses it; treeNotification must already exist.

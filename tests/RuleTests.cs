@@ -185,6 +185,17 @@ public class RuleTests {
 		Assert.Equal("levelSelect", Engine.CurrentScene);
 	}
 
+	[Fact]
+	public void LevelSelectClickAfterADragLeavesTheCamera() {
+		Game.Start("levelSelect");
+		Game.Drag(new Vector3(600, 400, 0), new Vector3(400, 400, 0));
+		Game.Wait(2);
+		float x = Camera.main.transform.position.x;
+		Game.Click(512, 650);
+		Game.Wait(2);
+		Assert.Equal(x, Camera.main.transform.position.x);
+	}
+
 	[Theory]
 	[InlineData("menu", "mainMenu")]
 	[InlineData("goats", "goatSelect")]
@@ -254,5 +265,29 @@ public class RuleTests {
 		Assert.Equal(LevelUtility.levelNames[0], Engine.CurrentScene);
 		Assert.Equal(2, Engine.ScenesLoaded.Count);
 		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void TutorialGoatIsSelectedOnlyOnce() {
+		Game.Start("Tutorial", PlayerPrefKeys.isFromLevel, 1);
+		Assert.True(Game.Until(() => Game.Shown("Knock it down")));
+		Game.Click("ok");
+		Assert.True(Game.Until(() => Game.Shown("Tap the goat")));
+		Game.Click("TutorialGoat");
+		Assert.True(Game.Until(() => Game.Gui("target")));
+		Game.Click("target");
+		Game.Click("TutorialGoat");
+		Game.Wait(3);
+		Assert.False(Game.Gui("target"));
+		Assert.Empty(Engine.Logs);
+	}
+
+	[Fact]
+	public void LevelMusicStartsWhenALevelOpensDuringTheMenuFadeIn() {
+		Game.Start("mainMenu", PlayerPrefKeys.seenHowToPlay, 1);
+		Game.Click("go");
+		Game.Click(LevelUtility.levelNames[0]);
+		Game.Wait(3);
+		Assert.Contains("levelMusic", Engine.Sounds);
 	}
 }
