@@ -97,9 +97,7 @@ public static class Build {
 	/// </summary>
 	public static TextMesh Mesh(string name, string text, Vector3 position) {
 		GameObject go = Object(name, position, new Vector3(1, 1, 1));
-		if (go.renderer == null) {
-			go.AddComponent<Renderer>();
-		}
+		go.AddComponent<Renderer>();
 		TextMesh mesh = go.AddComponent<TextMesh>();
 		mesh.text = text;
 		return mesh;

@@ -84,6 +84,7 @@ public static class LevelScenes {
 		for (int i = 0; i < names.Length; i++) {
 			for (int level = 1; level <= 3; level++) {
 				GameObject go = Body(names[i] + level, Vector3.zero, new Vector3(2, 2, 2), "Goat", true);
+				go.renderer.material.SetTexture("_MainTex", Build.Tex(names[i] + level));
 				go.AddComponent<FrameController>();
 				Goat goat;
 				if (types[i] == GoatType.Standard) {
@@ -256,9 +257,11 @@ public static class LevelScenes {
 			key.forceFields = new GameObject[] {field.gameObject};
 			MakeSquirrel("Squirrel1", 19, 1);
 		} else {
-			GameObject platform = Part<MobilePlatform>("Platform", 19, 6, new Vector3(6, 1, 2), "MachinePart", 10, 10).gameObject;
+			// A goat's or a shot's hit (an impulse of about 15) breaks the hinge, not the platform;
+			// the riders press about 1.
+			GameObject platform = Part<MobilePlatform>("Platform", 19, 6, new Vector3(6, 1, 2), "MachinePart", 40, 10).gameObject;
 			platform.rigidbody.useGravity = false;
-			platform.AddComponent<HingeJoint>();
+			platform.AddComponent<HingeJoint>().breakForce = 5;
 			GameObject connector = Build.Object("Connector", new Vector3(15, 3.5f, 0), new Vector3(0.5f, 5, 0.5f));
 			connector.AddComponent<Renderer>();
 			Motor motor = Part<Motor>("Motor", 12, 1, 4, 20);

@@ -19,7 +19,8 @@ public static class Program {
 
 	const string Usage = @"usage: host [--prefs FILE] [--platform NAME], then commands, one a line (blank lines and
 lines starting with # are skipped; mainMenu has run one frame before the first):
-  show              the scene, GUI textures, texts, objects with colliders, and what happened since
+  show              the scene, GUI textures, texts, objects (with colliders or frames), effects, and
+                    what happened since
   click X Y         press the left button at pixel X Y (origin bottom-left) for one frame, release it
                     the next, then run 5 more frames
   click NAME        click the centre of NAME's GUITexture, or its collider's centre seen by the camera
@@ -217,8 +218,8 @@ lines starting with # are skipped; mainMenu has run one frame before the first):
 	}
 
 	/// <summary>
-	/// Prints the screen, one line an item. Objects with colliders off the camera's view are
-	/// named together on one line, text meshes off it only counted.
+	/// Prints the screen, one line an item. Objects and effects off the camera's view are named
+	/// together on one line, text meshes off it only counted.
 	/// </summary>
 	static void Show() {
 		Console.WriteLine("scene " + Engine.CurrentScene + " (" + Screen.width + "x" + Screen.height + ")");
@@ -251,10 +252,21 @@ lines starting with # are skipped; mainMenu has run one frame before the first):
 			}
 		}
 		foreach (GameObject go in live) {
-			if (go.GetComponent<Collider>() != null) {
-				string at;
+			FrameController frames = go.GetComponent<FrameController>();
+			ParticleEmitter emitter = go.GetComponent<ParticleEmitter>();
+			string at;
+			if (go.GetComponent<Collider>() != null || frames != null) {
 				if (OnScreen(go.transform.position, out at)) {
-					Console.WriteLine("object " + go.name + " at " + at);
+					Texture texture = go.renderer != null ? go.renderer.material.GetTexture("_MainTex") : null;
+					Console.WriteLine("object " + go.name + " at " + at + (texture != null ? " [" + texture.name + "]" : "")
+						+ (frames != null ? " frame " + frames.Frame : ""));
+				} else {
+					offScreen.Add(go.name);
+				}
+			}
+			if (emitter != null && emitter.particleCount > 0) {
+				if (OnScreen(go.transform.position, out at)) {
+					Console.WriteLine("effect " + go.name + " at " + at + " particles " + emitter.particleCount);
 				} else {
 					offScreen.Add(go.name);
 				}

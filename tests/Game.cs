@@ -150,27 +150,32 @@ static class Game {
 			Aim(go.transform.position.x + 10, go.transform.position.y + 2);
 			return Find(seen) != null;
 		}
-		if (shooter != null) {
-			Until(() => go.transform.position.x > -30 && go.rigidbody.velocity.x < 0.1f, 10);
-		}
 		Until(() => {
 			Vector3 target = GameObject.FindGameObjectWithTag("Squirrel").transform.position;
 			if (shooter == null) {
 				Aim(target.x, target.y);
 			} else {
-				// The lowest angle whose arc passes the target's centre.
-				Vector3 from = go.transform.position + new Vector3(1, 1, 0);
-				float v = shooter.projectileForce;
-				float angle = Enumerable.Range(-30, 110).Select(a => a / 100f).OrderBy(a => {
-					float t = (target.x - from.x) / (v * (float)Math.Cos(a));
-					return Math.Abs(from.y + v * (float)Math.Sin(a) * t - 4.905f * t * t - target.y);
-				}).First();
-				Aim(from.x + 10 * (float)Math.Cos(angle), from.y + 10 * (float)Math.Sin(angle));
+				Lob(shooter, target);
 			}
 			found |= Find(seen) != null;
 			return go == null || GameObject.FindGameObjectWithTag("Squirrel") == null;
 		}, 20);
 		return found;
+	}
+
+	/// <summary>
+	/// Once the shooter has stopped in front of the tree, fires at the lowest angle whose arc
+	/// passes the target's centre.
+	/// </summary>
+	public static void Lob(ShootingGoat shooter, Vector3 target) {
+		Until(() => shooter.transform.position.x > -30 && shooter.rigidbody.velocity.x < 0.1f, 10);
+		Vector3 from = shooter.transform.position + new Vector3(1, 1, 0);
+		float v = shooter.projectileForce;
+		float angle = Enumerable.Range(-30, 110).Select(a => a / 100f).OrderBy(a => {
+			float t = (target.x - from.x) / (v * (float)Math.Cos(a));
+			return Math.Abs(from.y + v * (float)Math.Sin(a) * t - 4.905f * t * t - target.y);
+		}).First();
+		Aim(from.x + 10 * (float)Math.Cos(angle), from.y + 10 * (float)Math.Sin(angle));
 	}
 
 	/// <summary>

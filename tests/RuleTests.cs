@@ -225,6 +225,20 @@ public class RuleTests {
 		Assert.Equal(awards == 0, part != null);
 	}
 
+	[Fact]
+	public void AHardHitBreaksThePlatformsHinge() {
+		Motor motor = Game.LevelWith<Motor>("Renzo");
+		GameObject platform = motor.movingPlatforms[0];
+		float y = platform.transform.position.y;
+		Game.Select("Renzo");
+		Assert.NotNull(platform.GetComponent<HingeJoint>());
+		Game.Lob(Game.All<ShootingGoat>()[0], platform.transform.position);
+		Game.Wait(2);
+		Assert.True(motor != null);
+		Assert.Null(platform.GetComponent<HingeJoint>());
+		Assert.True(platform.transform.position.y < y - 1);
+	}
+
 	[Theory]
 	[InlineData(0, 50, true, "next", "Level Intro F")]
 	[InlineData(0, 100, false, "next", "Level Intro F")]

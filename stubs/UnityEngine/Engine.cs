@@ -180,11 +180,6 @@ namespace UnityEngine {
 			set { platform = value; }
 		}
 
-		public static void SetScreen(int width, int height) {
-			screenWidth = width;
-			screenHeight = height;
-		}
-
 		public static void SetMouse(Vector3 screenPosition) {
 			mouse = screenPosition;
 		}
