@@ -202,11 +202,7 @@ static class Game {
 	/// The first live active object called name or name(Clone), else null.
 	/// </summary>
 	public static GameObject Find(string name) {
-		return Engine.SceneObjects.FirstOrDefault(g => Active(g) && (g.name == name || g.name == name + "(Clone)"));
-	}
-
-	public static int Count(string name) {
-		return Engine.SceneObjects.Count(g => Active(g) && (g.name == name || g.name == name + "(Clone)"));
+		return Engine.SceneObjects.FirstOrDefault(g => Named(g, name));
 	}
 
 	/// <summary>
@@ -214,7 +210,7 @@ static class Game {
 	/// seen by the main camera.
 	/// </summary>
 	public static Vector3 Point(string name) {
-		GameObject go = Engine.SceneObjects.FirstOrDefault(g => Active(g) && (g.name == name || g.name == name + "(Clone)")
+		GameObject go = Engine.SceneObjects.FirstOrDefault(g => Named(g, name)
 			&& g.GetComponent<GUITexture>() != null && g.GetComponent<GUITexture>().enabled) ?? Find(name);
 		Assert.True(go != null, "nothing named " + name);
 		if (go.GetComponent<GUITexture>() != null) {
@@ -254,7 +250,7 @@ static class Game {
 	/// Whether an enabled GUITexture called name is on screen.
 	/// </summary>
 	public static bool Gui(string name) {
-		return Engine.SceneObjects.Any(g => Active(g) && (g.name == name || g.name == name + "(Clone)")
+		return Engine.SceneObjects.Any(g => Named(g, name)
 			&& g.GetComponent<GUITexture>() != null && g.GetComponent<GUITexture>().enabled);
 	}
 
@@ -278,6 +274,13 @@ static class Game {
 
 	public static T[] All<T>() where T : Component {
 		return Engine.SceneObjects.Where(Active).Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
+	}
+
+	/// <summary>
+	/// Active and called name or name(Clone).
+	/// </summary>
+	static bool Named(GameObject go, string name) {
+		return Active(go) && (go.name == name || go.name == name + "(Clone)");
 	}
 
 	static bool Active(GameObject go) {

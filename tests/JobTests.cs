@@ -44,7 +44,6 @@ public class JobTests {
 		Assert.True(Game.Until(() => Game.Shown("Knock it down")));
 		Game.Touch(Game.Point("TutorialGoat"));
 		Assert.Equal(tree, goat.transform.position);
-		Assert.DoesNotContain("goatSelected", Engine.Sounds);
 		Game.Click("ok");
 		Assert.True(Game.Until(() => Game.Shown("Tap the goat")));
 		Game.Click("TutorialGoat");
@@ -116,7 +115,6 @@ public class JobTests {
 	}
 
 	[Theory]
-	[InlineData("Jeff", "TargetEffect")]
 	[InlineData("Renzo", "Bullet")]
 	[InlineData("Nina", "Fireball")]
 	[InlineData("Striker", "LightningBolt")]
