@@ -42,8 +42,8 @@ namespace UnityEngine {
 		internal static float timeScale = 1;
 		static double fixedAccumulator;
 
-		internal static int screenWidth = 1024;
-		internal static int screenHeight = 768;
+		internal const int screenWidth = 1024;
+		internal const int screenHeight = 768;
 		internal static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 
 		// Input as set by the host, and as seen by the scripts in the current frame.
@@ -96,8 +96,6 @@ namespace UnityEngine {
 			deltaTime = 0;
 			timeScale = 1;
 			fixedAccumulator = 0;
-			screenWidth = 1024;
-			screenHeight = 768;
 			platform = RuntimePlatform.WindowsPlayer;
 			mouse = Vector3.zero;
 			buttonsWanted = new bool[3];

@@ -87,7 +87,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// The screen size in pixels, as the host set it.
+	/// The screen size in pixels, fixed at 1024 by 768.
 	/// </summary>
 	public static class Screen {
 		public static int width {
