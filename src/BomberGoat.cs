@@ -38,7 +38,7 @@ public class BomberGoat : Goat {
 			transform.Translate(t, Space.World);
 
 			// reset when done
-			if(transform.position.x >= readyPosition.x || transform.position.y >= readyPosition.y) {
+			if(transform.position.x >= readyPosition.x || transform.position.y <= readyPosition.y) {
 				transform.rotation = Quaternion.identity;
 				transform.position = readyPosition;
 

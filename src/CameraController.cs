@@ -258,6 +258,9 @@ public class CameraController : MonoBehaviour {
                 startPositionWorld = camera.ScreenToWorldPoint(new Vector3(
                     touch.position.x, touch.position.y, Mathf.Abs(camera.transform.position.z)));
                 startPositionScreen = touch.position;
+                // Seeded with the press point, so a tap without movement gives no fling.
+                lastPositionScreen = touch.position;
+                endPositionScreen = touch.position;
                 return true;
             }
             else if( touch.phase == TouchPhase.Moved ) {
@@ -310,6 +313,8 @@ public class CameraController : MonoBehaviour {
             startPositionWorld = camera.ScreenToWorldPoint(new Vector3(
                 Input.mousePosition.x, Input.mousePosition.y, Mathf.Abs(camera.transform.position.z)));
             startPositionScreen = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+            lastPositionScreen = startPositionScreen;
+            endPositionScreen = startPositionScreen;
             startTime = Time.time;
             return true;
         } 

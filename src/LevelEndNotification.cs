@@ -201,7 +201,7 @@ public class LevelEndNotification : Notification {
             this.audio.PlayOneShot(perfectClip);
         } else if (parameters.win && (clip != null)) {
             this.audio.PlayOneShot(clip);
-        } else if (loseClip != null) {
+        } else if (!parameters.win && loseClip != null) {
             this.audio.PlayOneShot(loseClip);
         }
 

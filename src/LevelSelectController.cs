@@ -36,6 +36,7 @@ public class LevelSelectController : MonoBehaviour {
     
     private Vector3 endPosition;
     private bool ready;
+    private float startTime;
     
     /// <summary>
     /// The horizontal distance between levels. The camera target x is spacing times the last level
@@ -87,6 +88,7 @@ public class LevelSelectController : MonoBehaviour {
         highestUnlockedLevel = PlayerPrefs.GetInt (PlayerPrefKeys.zone1LevelUnlocked, 0);
         lastLevelPlayed = PlayerPrefs.GetInt (PlayerPrefKeys.loadLevelKey, 0);
         ready = false;
+        startTime = Time.time;
         Camera cam = Camera.mainCamera;
         endPosition = new Vector3(spacing*lastLevelPlayed, cam.transform.position.y, cam.transform.position.z);
         
@@ -178,7 +180,8 @@ public class LevelSelectController : MonoBehaviour {
             ProcessMouseControl();
         } else {
             Camera cam = Camera.mainCamera;
-            cam.transform.position = Vector3.Lerp (cam.transform.position, endPosition, Time.time);
+            // Measured from this screen's start, so the scroll takes a second whenever it opens.
+            cam.transform.position = Vector3.Lerp (cam.transform.position, endPosition, Time.time - startTime);
             // The camera is ready once it reaches the target x or goes past it.
             if (cam.transform.position.x >= endPosition.x) {
                     ready = true;
@@ -257,9 +260,11 @@ public class LevelSelectController : MonoBehaviour {
                     lb.Release ();
                     lb.TextureToDisplay = lb.UnpressedTexture;
                 }
-                // After a drag, only the menu button is reset. The goats button keeps whatever
-                // texture it had while held.
+                // After a drag, both menu buttons are released and shown unpressed.
                 menuButton.TextureToDisplay = menuButton.UnpressedTexture; 
+                goatsButton.TextureToDisplay = goatsButton.UnpressedTexture;
+                menuButton.Release ();
+                goatsButton.Release ();
             } else {
                 //tap detected
                 foreach (LevelButton lb in levelButtons) {

@@ -61,10 +61,10 @@ public class SpriteManager
 	// based on the number of rows and columns in the sprite sheet.
 	public void SetCell(int index)
 	{
-		// With rowCount 2, index 3 gives trueIndex 1 and replaceIndex 1, so the offset is
+		// With colCount 2, index 3 gives trueIndex 1 and replaceIndex 1, so the offset is
 		// (cellSize.x, 0).
-		int trueIndex = (index / rowCount);
-		int replaceIndex = (index % rowCount);
+		int trueIndex = (index / colCount);
+		int replaceIndex = (index % colCount);
 		//calculates the offset for the texture being displayed
 		Vector2 offset = new Vector2(replaceIndex*cellSize.x,(cellSize.y-trueIndex*cellSize.y));
 		renderer.material.SetTextureOffset("_MainTex", offset);

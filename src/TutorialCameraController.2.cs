@@ -229,8 +229,8 @@ public class TutorialCameraController : MonoBehaviour
 		// camera is used.
 		Vector3 startGoal1 = Vector3.Cross(-goatToTree, Vector3.right).normalized * 0.1f;
 		Vector3 startGoal2 = Vector3.Cross(goatToTree, Vector3.right).normalized * 0.1f;
-		float d1 = Vector3.Distance(this.tutorialTransform.position, startGoal1);
-		float d2 = Vector3.Distance(this.tutorialTransform.position, startGoal2);
+		float d1 = Vector3.Distance(this.tutorialTransform.position, this.goatPosition + startGoal1);
+		float d2 = Vector3.Distance(this.tutorialTransform.position, this.goatPosition + startGoal2);
 		if (d1 > d2) {
 			this.endPosition = this.goatPosition + startGoal2;
 		} else {

@@ -175,15 +175,33 @@ public class RuleTests {
 		Assert.Equal("levelSelect", Engine.CurrentScene);
 	}
 
+	[Theory]
+	[InlineData("levelSelect", 400, 512, 650)]
+	[InlineData("Level Intro E", 480, 700, 400)]
+	public void ClickAfterADragLeavesTheCamera(string scene, float dragEnd, float x, float y) {
+		Game.Start(scene, PlayerPrefKeys.loadLevelKey, 0, PlayerPrefKeys.selectedGoatIndexs[0], "Jeff");
+		Game.Wait(3);
+		Game.Drag(new Vector3(600, 400, 0), new Vector3(dragEnd, 400, 0));
+		Game.Wait(2);
+		float before = Camera.main.transform.position.x;
+		Game.Click(x, y);
+		Game.Wait(2);
+		Assert.Equal(before, Camera.main.transform.position.x);
+	}
+
 	[Fact]
-	public void LevelSelectClickAfterADragLeavesTheCamera() {
-		Game.Start("levelSelect");
-		Game.Drag(new Vector3(600, 400, 0), new Vector3(400, 400, 0));
+	public void LevelSelectScrollsToTheLastLevelPlayedAndADragReleasesTheButtons() {
+		Game.Start("mainMenu", PlayerPrefKeys.seenHowToPlay, 1, PlayerPrefKeys.loadLevelKey, 5);
 		Game.Wait(2);
-		float x = Camera.main.transform.position.x;
-		Game.Click(512, 650);
-		Game.Wait(2);
-		Assert.Equal(x, Camera.main.transform.position.x);
+		Game.Click("go");
+		LevelSelectController select = Game.All<LevelSelectController>()[0];
+		float end = select.spacing * 5;
+		Assert.InRange(Camera.main.transform.position.x, 1, end - 1);
+		Game.Wait(1);
+		Assert.Equal(end, Camera.main.transform.position.x);
+		Game.Drag(new Vector3(600, 400, 0), Game.Point("goats"));
+		Assert.Equal("levelSelect", Engine.CurrentScene);
+		Assert.Equal("goatSelectUnpressed", Game.Find("goats").GetComponent<GUITexture>().texture.name);
 	}
 
 	[Theory]
