@@ -260,11 +260,11 @@ public class LevelSelectController : MonoBehaviour {
                     lb.Release ();
                     lb.TextureToDisplay = lb.UnpressedTexture;
                 }
-                // After a drag, both menu buttons are released and shown unpressed.
-                menuButton.TextureToDisplay = menuButton.UnpressedTexture; 
-                goatsButton.TextureToDisplay = goatsButton.UnpressedTexture;
-                menuButton.Release ();
-                goatsButton.Release ();
+                // After a drag, the menu buttons are released and shown unpressed as well.
+                foreach (MenuButton mb in menuButtons) {
+                    mb.Release ();
+                    mb.TextureToDisplay = mb.UnpressedTexture;
+                }
             } else {
                 //tap detected
                 foreach (LevelButton lb in levelButtons) {
