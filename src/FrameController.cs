@@ -15,7 +15,7 @@ public class FrameController : MonoBehaviour {
 	// constructors
 	private void Awake() {
 		// With 4 x 2 each frame covers 0.25 by 0.5 of the texture.
-		frameSize = new Vector2(1.0f / (float)Columns, 1.0f / (float)Rows);
+		frameSize = new Vector2(1.0f / Columns, 1.0f / Rows);
 		material = GetComponent<Renderer>().material;
 		if(material != null) {
 			material.SetTextureScale ("_MainTex", frameSize);

@@ -94,7 +94,7 @@ public class GoatSelectionController : MonoBehaviour {
      */
     private void setupLockValues () {
         // A stored value of 0, or no stored value, means locked. Any other value means unlocked.
-        goatLocked = new bool[10];
+        goatLocked = new bool[numberOfGoats];
         for (int g = 0; g < goats.Length; g++) {
             if (PlayerPrefs.GetInt ((goatNames [g] + "Lock"), 0) == 0) {
                 goatLocked [g] = true;
@@ -344,7 +344,7 @@ public class GoatSelectionController : MonoBehaviour {
 	}
 
 	private void LoadGoats () {
-		string[] loadedGoats = new string[4];
+		string[] loadedGoats = new string[PlayerPrefKeys.selectedGoatIndexs.Length];
 		
 		for (int s = 0; s < loadedGoats.Length; s++) {
 			// Slots holding "none" or an unknown name select nothing, because no entry in

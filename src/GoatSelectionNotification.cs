@@ -92,7 +92,7 @@ public class GoatSelectionNotification : Notification {
 			
 		
 			// The dialog closes only when the button is released over the visible button.
-			if(okButton.HitTest(temp)  && okButton.enabled == true && okButton.enabled == true)
+			if(okButton.HitTest(temp)  && okButton.enabled == true)
 			{	
 				CloseNotification();
 			}

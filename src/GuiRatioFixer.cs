@@ -7,7 +7,7 @@ public class GuiRatioFixer : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		float currentRatio = (float)Screen.width / (float)Screen.height;
+		float currentRatio = (float)Screen.width / Screen.height;
 		
 		Vector3 temp = transform.localScale;
 		

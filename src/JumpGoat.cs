@@ -65,7 +65,6 @@ public class JumpGoat : Goat {
 				// Goat and tap are compared in screen space; only the direction is used, and
 				// JumpForce sets the size.
 				Vector2 obj = Camera.main.WorldToScreenPoint(transform.position);
-				float angle = Mathf.Atan2(t.y - obj.y, t.x - obj.x) * 180 / Mathf.PI;
 				Vector2 targetVector = t - obj;
 				rigidbody.AddForce(targetVector.normalized * JumpForce, ForceMode.VelocityChange);
 

@@ -69,15 +69,15 @@ public class LevelController : MonoBehaviour {
 		// happen this level.
 		if (goatToUnlock && PlayerPrefs.GetInt(goatToUnlockName + "Lock", 0) != 0) {
 			goatToUnlock = false;
-			GameObject caged = (GameObject)GameObject.Find("Caged" + goatToUnlockName);
+			GameObject caged = GameObject.Find("Caged" + goatToUnlockName);
 			Destroy(caged);
 		} else {
-			GameObject caged = (GameObject)GameObject.Find("Caged" + goatToUnlockName);
+			GameObject caged = GameObject.Find("Caged" + goatToUnlockName);
 			if (caged != null) {
 				LockedGoat l = caged.GetComponent<LockedGoat>();
 				// A broken cage only sets a flag; the unlock is saved in EndLevel, and only if the
 				// level is won.
-				l.CageBroken += new CageBrokenHandler(GoatUnlocked);
+				l.CageBroken += GoatUnlocked;
 			}
 		}
 		SetupGoats();
@@ -151,9 +151,9 @@ public class LevelController : MonoBehaviour {
 		GameObject[] goats = GameObject.FindGameObjectsWithTag("Goat");
 		numberOfGoatsRemaining = goats.Length;
 		foreach (GameObject g in goats) {
-			Goat goat = (Goat)g.GetComponent<Goat>();
-			goat.GoatDied += new GoatDiedHandler(GoatDied);
-			goat.GoatSelected += new GoatSelectedHandler(GoatSelected);
+			Goat goat = g.GetComponent<Goat>();
+			goat.GoatDied += GoatDied;
+			goat.GoatSelected += GoatSelected;
 			// Several goats of one kind share one entry, so experience is loaded once per name and
 			// summed across them.
 			if (!goatExpTable.ContainsKey(goat.goatName + "Exp")) {
@@ -166,21 +166,21 @@ public class LevelController : MonoBehaviour {
 		GameObject[] squirrels = GameObject.FindGameObjectsWithTag("Squirrel");
 		numberOfSquirrelsRemaining = squirrels.Length;
 		foreach (GameObject s in squirrels) {
-			Squirrel squirrel = (Squirrel)s.GetComponent<Squirrel>();
+			Squirrel squirrel = s.GetComponent<Squirrel>();
 			// The level's maximum score is the sum of all point awards, used in the end-of-level
 			// summary.
 			maxPointsAvailable += squirrel.PointAward;
-			squirrel.AddPoints += new AddPointsHandler(IncrementPoints);
-			squirrel.SquirrelDied += new SquirrelDiedHandler(SquirrelDied);
+			squirrel.AddPoints += IncrementPoints;
+			squirrel.SquirrelDied += SquirrelDied;
 		}
 	}
 	
 	private void SetupMachineParts() {
 		GameObject[] machineParts = GameObject.FindGameObjectsWithTag("MachinePart");
 		foreach (GameObject m in machineParts) {
-			MachinePart machinePart = (MachinePart)m.GetComponent<MachinePart>();
+			MachinePart machinePart = m.GetComponent<MachinePart>();
 			maxPointsAvailable += machinePart.PointAward;
-			machinePart.AddPoints += new AddPointsHandler(IncrementPoints);
+			machinePart.AddPoints += IncrementPoints;
 		}
 	}
 	
@@ -319,8 +319,6 @@ public class LevelController : MonoBehaviour {
 			//change the level cap of the goat		
 			if (goatToUnlockName == "Coach David") {
 				string expKey = "Coach DavidExp";
-				float currentExp;
-				goatExpTable.TryGetValue(expKey, out currentExp);
 				float newExp = GoatUtility.standardLevelTwoThreshold;
 				goatExpTable.Remove(expKey);
 				goatExpTable.Add(expKey, newExp);

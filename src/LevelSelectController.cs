@@ -137,14 +137,13 @@ public class LevelSelectController : MonoBehaviour {
     private void setupScores () {
         levelScores = new int[levels.Length];
         for (int i = 0; i < levelScores.Length; i++) {
-            int level = i;
-            levelScores[i] = PlayerPrefs.GetInt ("highScore" + level, 0);
+            levelScores[i] = PlayerPrefs.GetInt ("highScore" + i, 0);
             
             // Stored scores above the level maximum are capped, and the capped value is written
             // back to the preference store.
             if (levelScores[i] > LevelUtility.levelScoresMax[i]) {
                 levelScores[i] = LevelUtility.levelScoresMax[i];
-                PlayerPrefs.SetInt ("highScore" + level, levelScores[i]);
+                PlayerPrefs.SetInt ("highScore" + i, levelScores[i]);
             }
         }
     }

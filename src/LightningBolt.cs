@@ -24,8 +24,6 @@ public class LightningBolt : MonoBehaviour {
   void Update () {
     if (noise == null) noise = new Perlin();            
     float timex = Time.time * speed * 0.1365143f;
-    float timey = Time.time * speed * 1.21688f;
-    float timez = Time.time * speed * 2.5564f;
     for (int i=0; i < particles.Length; i++) {
       // Particles are spread evenly from start toward end; the last one sits one step short of
       // end.
@@ -33,7 +31,7 @@ public class LightningBolt : MonoBehaviour {
       Vector3 offset = new Vector3 (noise.Noise (timex + position.x, timex + position.y, timex + position.z),0,0);
       // Noise displaces only x and scales with distance along the bolt, so the start point stays
       // fixed and the far end wobbles most.
-      position += (offset * scale * ((float)i * oneOverZigs));
+      position += (offset * scale * (i * oneOverZigs));
       particles[i].position = position;
       particles[i].color = Color.blue;
       particles[i].energy = 1.0f;

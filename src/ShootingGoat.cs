@@ -100,8 +100,7 @@ public class ShootingGoat : Goat
 	{
 		base.Attack(t);
 		
-		Vector2 screenpos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
-		float ang = Mathf.Atan2(t.y - screenpos.y, t.x - screenpos.x) * Mathf.Rad2Deg;
+		Vector2 screenpos = Camera.main.WorldToScreenPoint(transform.position);
 		
 		Vector2 dir = t-screenpos;
 		Vector2 dirNorm = dir.normalized;
@@ -141,8 +140,7 @@ public class ShootingGoat : Goat
 			numberOfShotsTaken++;
 			
 			GameObject bullet = Instantiate(projectile, transform.position + new Vector3(1,1), Quaternion.identity) as GameObject;
-			Vector2 screenpos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
-			float ang = Mathf.Atan2(t.y - screenpos.y, t.x - screenpos.x) * Mathf.Rad2Deg;
+			Vector2 screenpos = Camera.main.WorldToScreenPoint(transform.position);
 			
 			Vector2 dir = t-screenpos;
 			Vector2 dirNorm = dir.normalized;

@@ -85,7 +85,7 @@ public class SpriteManager
 			float k = (float)i / (float)colCount;
 			// With 2 rows, cells in the first row get an offset of 0.5 and those in the second row
 			// get 0.
-			float m = (1*size.y) - ((i/colCount) * size.y);
+			float m = size.y - ((i/colCount) * size.y);
 			
 			offsetIndex[i] = new Vector2(k, m);
 		}

@@ -132,7 +132,7 @@ public class TutorialJumpGoat : MonoBehaviour {
 		if (dieing) {
 			DeathAnimation();
 		}
-		if ((downFromTree & !hasJumped)) {
+		if (downFromTree && !hasJumped) {
 			RunAnimation();
 		}
 	}
@@ -149,9 +149,9 @@ public class TutorialJumpGoat : MonoBehaviour {
 			transform.Translate (goatDelta, Space.World);
 			
 			
-			// The non-short-circuit | checks both axes. The goat snaps into place when either axis
-			// arrives first, so it cannot overshoot on the other axis.
-			if (transform.position.x >= readyPosition.x |
+			// The goat snaps into place when either axis arrives first, so it cannot overshoot on
+			// the other axis.
+			if (transform.position.x >= readyPosition.x ||
 					transform.position.y <= readyPosition.y ) {
 				transform.rotation = Quaternion.identity;
 				transform.position = readyPosition;
@@ -212,7 +212,7 @@ public class TutorialJumpGoat : MonoBehaviour {
 			}
 			
 			hasJumped = true;
-			rigidbody.AddForce((Vector3) (attackV.normalized * JumpForce), ForceMode.VelocityChange);
+			rigidbody.AddForce(attackV.normalized * JumpForce, ForceMode.VelocityChange);
 			frameController.Frame = 4;
 			
 			ClickedEffect effect= gameObject.GetComponent<ClickedEffect>();
