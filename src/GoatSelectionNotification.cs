@@ -42,10 +42,10 @@ public class GoatSelectionNotification : Notification {
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 				
 			// Clicks are ignored while the button is hidden, even if the pointer is over it.
-			if(okButton.HitTest(temp) && okButton.enabled == true)
+			if(okButton.HitTest(mousePos) && okButton.enabled == true)
 			{
 				
 				if(sfxManager != null)
@@ -60,9 +60,9 @@ public class GoatSelectionNotification : Notification {
 		}
 		else if(Input.GetMouseButton(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			
-			if(okButton.HitTest(temp) && okButton.enabled == true)
+			if(okButton.HitTest(mousePos) && okButton.enabled == true)
 			{
 				// The press sound plays once, when the pointer first enters the held button.
 				if(!isOkPressed)
@@ -87,12 +87,12 @@ public class GoatSelectionNotification : Notification {
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			
 			
 		
 			// The dialog closes only when the button is released over the visible button.
-			if(okButton.HitTest(temp)  && okButton.enabled == true)
+			if(okButton.HitTest(mousePos)  && okButton.enabled == true)
 			{	
 				CloseNotification();
 			}

@@ -44,10 +44,10 @@ public class GoatUnlockedNotification : Notification {
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			
 			// Clicks on the hidden button are ignored.
-			if(okButton.HitTest(temp) && okButton.enabled == true)
+			if(okButton.HitTest(mousePos) && okButton.enabled == true)
 			{
 				
 				if(sfxManager != null)
@@ -62,9 +62,9 @@ public class GoatUnlockedNotification : Notification {
 		}
 		else if(Input.GetMouseButton(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			
-			if(okButton.HitTest(temp) && okButton.enabled == true)
+			if(okButton.HitTest(mousePos) && okButton.enabled == true)
 			{
 				if(!isOkPressed)
 				{
@@ -87,12 +87,12 @@ public class GoatUnlockedNotification : Notification {
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			
 				
 				// Releasing off the button leaves its texture unchanged. The drag branch has
 				// already set it to unpressed.
-				if(okButton.HitTest(temp)  && okButton.enabled == true)
+				if(okButton.HitTest(mousePos)  && okButton.enabled == true)
 				{	
 					CloseNotification();
 				}

@@ -40,9 +40,9 @@ public class JumpNotification : TutorialNotification {
 	bool ProcessMouseControl()
 	{
 		if (Input.GetMouseButtonDown (0)) {
-			Vector2 ms = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
+			Vector2 mousePos = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
 			// Closes on press-down, not release, so one tap is enough.
-			if (this.target.HitTest (ms) && this.target.enabled) {
+			if (this.target.HitTest (mousePos) && this.target.enabled) {
 				if (this.sfxManager != null) {
 					this.sfxManager.PlayButtonPress();
 				}

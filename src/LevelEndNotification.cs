@@ -73,23 +73,23 @@ public class LevelEndNotification : Notification {
     private bool ProcessMouseControl() {
         // Button Pressed Handling
         if (Input.GetMouseButtonDown(0)) {
-            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
-            if (back.HitTest(vec) && back.enabled) {
+            if (back.HitTest(mousePos) && back.enabled) {
                 if (sfxManager != null) {
                     sfxManager.PlayButtonPress();
                 }
 
                 isBackPressed = true;
                 back.guiTexture.texture = (Texture) Resources.Load("Menu/backPressed");
-            } else if (reset.HitTest(vec) && reset.enabled) {
+            } else if (reset.HitTest(mousePos) && reset.enabled) {
                 if (sfxManager != null) {
                     sfxManager.PlayButtonPress();
                 }
 
                 isResetPressed = true;
                 reset.guiTexture.texture = (Texture) Resources.Load("Menu/retryPressed");
-            } else if(next.HitTest(vec) && next.enabled) {
+            } else if(next.HitTest(mousePos) && next.enabled) {
                 if (sfxManager != null) {
                     sfxManager.PlayButtonPress();
                 }
@@ -102,11 +102,11 @@ public class LevelEndNotification : Notification {
 
         // Button Held Handling
         if (Input.GetMouseButton(0)) {
-            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
             // Dragging onto a button while held plays the press sound once and shows its pressed
             // texture. Dragging off restores the unpressed texture.
-            if (back.HitTest(vec) && back.enabled) {
+            if (back.HitTest(mousePos) && back.enabled) {
                 if (!isBackPressed) {
                     if (sfxManager != null) {
                         sfxManager.PlayButtonPress();
@@ -119,7 +119,7 @@ public class LevelEndNotification : Notification {
                 back.guiTexture.texture = (Texture) Resources.Load("Menu/backUnpressed");
             }
 
-            if (reset.HitTest(vec) && reset.enabled) {
+            if (reset.HitTest(mousePos) && reset.enabled) {
                 if (!isResetPressed) {
                     if (sfxManager != null) {
                         sfxManager.PlayButtonPress();
@@ -132,7 +132,7 @@ public class LevelEndNotification : Notification {
                 reset.guiTexture.texture = (Texture) Resources.Load("Menu/retryUnpressed");
             }
 
-            if (next.HitTest(vec) && next.enabled) {
+            if (next.HitTest(mousePos) && next.enabled) {
                 if (!isNextPressed) {
                     if (sfxManager != null) {
                         sfxManager.PlayButtonPress();
@@ -149,16 +149,16 @@ public class LevelEndNotification : Notification {
 
         //Button Released Handling
         if (Input.GetMouseButtonUp(0)) {
-            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
             // Only a release over an enabled button acts; releasing anywhere else does nothing.
-            if (back.HitTest(vec) && back.enabled) {
+            if (back.HitTest(mousePos) && back.enabled) {
                 this.CloseNotification();
                 Application.LoadLevel("levelSelect");
-            } else if (reset.HitTest(vec) && reset.enabled) {
+            } else if (reset.HitTest(mousePos) && reset.enabled) {
                 this.CloseNotification();
                 Application.LoadLevel(LevelUtility.levelNames[parameters.levelNumber]);
-            } else if (next.HitTest(vec) && next.enabled) {
+            } else if (next.HitTest(mousePos) && next.enabled) {
                 // Example: with 10 level names, level 8 stores 9 as the level to load and opens
                 // index 9, while level 9 opens EndScene.
                 if (parameters.levelNumber < (LevelUtility.levelNames.Length - 1)) {

@@ -93,10 +93,10 @@ public class MainMenuController : MonoBehaviour {
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			foreach(MenuButton menuButton in menuButtons)
 			{
-				if(menuButton.HitTest(temp))
+				if(menuButton.HitTest(mousePos))
 				{
 					if(sfxManager != null)
 					{
@@ -107,7 +107,7 @@ public class MainMenuController : MonoBehaviour {
 				}
 			}
 
-			if(musicButton.HitTest(temp))
+			if(musicButton.HitTest(mousePos))
 			{
 				if(sfxManager != null)
 				{
@@ -120,10 +120,10 @@ public class MainMenuController : MonoBehaviour {
 		}
 		else if(Input.GetMouseButton(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			foreach(MenuButton menuButton in menuButtons)
 			{
-				if(menuButton.HitTest(temp))
+				if(menuButton.HitTest(mousePos))
 				{ 
 					// The sound plays only on the frame a button first becomes pressed, not every
 					// frame it is held.
@@ -145,7 +145,7 @@ public class MainMenuController : MonoBehaviour {
 				}
 			}
 			
-			if(musicButton.HitTest(temp))
+			if(musicButton.HitTest(mousePos))
 			{
 				if(!musicButton.isPressed)
 				{
@@ -167,11 +167,11 @@ public class MainMenuController : MonoBehaviour {
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			
 			// Release acts only on the button under the pointer, checked in this order, so at most
 			// one action fires.
-			if(goButton.HitTest(temp))
+			if(goButton.HitTest(mousePos))
 			{
 				goButton.TextureToDisplay = goButton.UnpressedTexture;
 				// A missing key reads as -1, so a first-time player is sent to the instructions
@@ -186,16 +186,16 @@ public class MainMenuController : MonoBehaviour {
 					Application.LoadLevel("levelSelect");
 				}
 			}
-			else if(howToPlayButton.HitTest(temp))
+			else if(howToPlayButton.HitTest(mousePos))
 			{
 				LoadHowToPlay();
 			}
-			else if(infoButton.HitTest(temp))
+			else if(infoButton.HitTest(mousePos))
 			{	
 				infoButton.TextureToDisplay = infoButton.UnpressedTexture;
 				Application.LoadLevel("infoScreen");
 			}
-			else if(musicButton.HitTest(temp))
+			else if(musicButton.HitTest(mousePos))
 			{
 				musicButton.Switch ();
 				musicButton.Release();

@@ -38,9 +38,9 @@ public class SelectGoatNotification : Notification {
     private bool ProcessMouseControl() {
         // Button Pressed Handling
         if (Input.GetMouseButtonDown(0)) {
-            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
-            if (okButton.HitTest(vec) && okButton.enabled) {
+            if (okButton.HitTest(mousePos) && okButton.enabled) {
                 if (sfxManager != null) {
                     sfxManager.PlayButtonPress();
                 }
@@ -53,9 +53,9 @@ public class SelectGoatNotification : Notification {
 
         // Button Held Handling
         if (Input.GetMouseButton(0)) {
-            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
-            if (okButton.HitTest(vec) && okButton.enabled) {
+            if (okButton.HitTest(mousePos) && okButton.enabled) {
                 if (!isOkPressed) {
                     if (sfxManager != null) {
                         sfxManager.PlayButtonPress();
@@ -72,10 +72,10 @@ public class SelectGoatNotification : Notification {
 
         //Button Released Handling
         if (Input.GetMouseButtonUp(0)) {
-            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
             // Releasing off the button keeps the pop-up open and restores the unpressed texture.
-            if (okButton.HitTest(vec) && okButton.enabled) {
+            if (okButton.HitTest(mousePos) && okButton.enabled) {
                 this.CloseNotification();
             } else {
                 okButton.guiTexture.texture = (Texture) Resources.Load("Menu/okUnpressed");

@@ -42,8 +42,8 @@ public class UnlockedNotification : TutorialNotification {
 	bool ProcessMouseControl()
 	{
 		if (Input.GetMouseButtonDown (0)) {
-			Vector2 ms = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
-			if (this.okButton.HitTest (ms) && this.okButton.enabled) {
+			Vector2 mousePos = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
+			if (this.okButton.HitTest (mousePos) && this.okButton.enabled) {
 				if (this.sfxManager != null) {
 					this.sfxManager.PlayButtonPress();
 				}
@@ -52,8 +52,8 @@ public class UnlockedNotification : TutorialNotification {
 			}
 			return true;
 		} else if (Input.GetMouseButton (0)) {
-			Vector2 ms = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
-			if (this.okButton.HitTest (ms) && this.okButton.enabled) {
+			Vector2 mousePos = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
+			if (this.okButton.HitTest (mousePos) && this.okButton.enabled) {
 				// The sound plays only on entering the button area, not on every held frame.
 				if (!isOkPressed) {
 					if (this.sfxManager != null) {
@@ -70,10 +70,10 @@ public class UnlockedNotification : TutorialNotification {
 			}
 			return true;
 		} else if (Input.GetMouseButtonUp (0)) {
-			Vector2 ms = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
+			Vector2 mousePos = new Vector2 (Input.mousePosition.x,  Input.mousePosition.y);
 			// Closing needs the release to land on the button; releasing elsewhere only resets the
 			// texture.
-			if (this.okButton.HitTest (ms) && this.okButton.enabled) {
+			if (this.okButton.HitTest (mousePos) && this.okButton.enabled) {
 				this.okButton.guiTexture.texture = (Texture)Resources.Load("Menu/okUnpressed");
 				CloseNotification();
 			} else {

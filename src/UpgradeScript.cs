@@ -28,8 +28,8 @@ public class UpgradeScript : MonoBehaviour {
 	{
 		if(Input.GetMouseButtonDown(0))
 		{
-			Vector2 temp = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-			if(upgrade1.HitTest(temp))
+			Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			if(upgrade1.HitTest(mousePos))
 			{
 				// A step can be bought only once and only while available.
 				if(bob[0].isAvailable() && !bob[0].isOwned())
@@ -38,7 +38,7 @@ public class UpgradeScript : MonoBehaviour {
 					bob[1].setAvailable(true);
 				}
 			}
-			else if(upgrade2.HitTest(temp))
+			else if(upgrade2.HitTest(mousePos))
 			{
 				if(bob[1].isAvailable() && !bob[1].isOwned())
 				{
@@ -46,7 +46,7 @@ public class UpgradeScript : MonoBehaviour {
 					bob[2].setAvailable(true);
 				}
 			}
-			else if(upgrade3.HitTest(temp))
+			else if(upgrade3.HitTest(mousePos))
 			{				
 				if(bob[2].isAvailable() && !bob[2].isOwned())
 				{
