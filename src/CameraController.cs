@@ -24,7 +24,7 @@ public class CameraController : MonoBehaviour {
     private Vector3 goalPositionWorld, startPositionWorld;
     private float passedTime;
     private Vector3 deltaPosition;
-    private float startTime, endTime, deltaTime;
+    private float startTime, endTime, dragDuration;
     private Vector3 scrollVelocity;
     private Vector3 startPositionScreen, lastPositionScreen;
     private Vector3 screenStartWorld;
@@ -281,7 +281,7 @@ public class CameraController : MonoBehaviour {
                 // 5-pixel threshold for touch, against 10 for the mouse below.
                 if ( Mathf.Abs(delta.x) >= 5 || Mathf.Abs(delta.y) >= 5 ) {
                     endTime = Time.time;
-                    deltaTime = endTime - startTime;
+                    dragDuration = endTime - startTime;
                     screenStartWorld = camera.ScreenToWorldPoint(new Vector3(
                         startPositionScreen.x, startPositionScreen.y, 
                         Mathf.Abs(camera.transform.position.z)));
@@ -291,7 +291,7 @@ public class CameraController : MonoBehaviour {
                     screenDelta = screenStartWorld - screenEndWorld;
                     // Average world speed over the whole drag, not the release speed; a drag
                     // lasting 2 s over 10 units gives 5 units per second.
-                    scrollVelocity = screenDelta/deltaTime;
+                    scrollVelocity = screenDelta/dragDuration;
                 }
 
                 return true;
@@ -334,7 +334,7 @@ public class CameraController : MonoBehaviour {
             // Needs at least 10 pixels of motion on the last held frame to start a fling.
             if ( Mathf.Abs(delta.x) >= 10 || Mathf.Abs(delta.y) >= 10 ) {
                 endTime = Time.time;
-                deltaTime = endTime - startTime;
+                dragDuration = endTime - startTime;
                 screenStartWorld = camera.ScreenToWorldPoint(new Vector3(
                     startPositionScreen.x, startPositionScreen.y,
                     Mathf.Abs(camera.transform.position.z)));
@@ -342,7 +342,7 @@ public class CameraController : MonoBehaviour {
                     endPositionScreen.x, endPositionScreen.y,
                     Mathf.Abs(camera.transform.position.z)));
                 screenDelta = screenStartWorld - screenEndWorld;
-                scrollVelocity = screenDelta/deltaTime;
+                scrollVelocity = screenDelta/dragDuration;
             }
             
             return true;
@@ -371,9 +371,8 @@ public class CameraController : MonoBehaviour {
         // Unity's fieldOfView is the vertical angle in degrees.
         float rFOV = rFOVDegree * Mathf.Deg2Rad;
         
-        // Converts the vertical FOV to the horizontal one via the aspect ratio; despite the name
-        // the result is in radians.
-        float rFOVXDegree = 2* Mathf.Atan(Mathf.Tan(rFOV/2)*camera.aspect);     
+        // Converts the vertical FOV to the horizontal one via the aspect ratio, in radians.
+        float rFOVX = 2* Mathf.Atan(Mathf.Tan(rFOV/2)*camera.aspect);     
         Vector3 targetPos = target.position;
 
         Machine machineScript = machine.GetComponent<Machine>();		
@@ -401,10 +400,10 @@ public class CameraController : MonoBehaviour {
 		//calculate requires info for determining optimal z-axis position
 		//find the min distance that would put a desired horizontal stage area in view of camera, based on camera's horizontal rotation axis
 		float hStage=machineCorner.x+padding-(targetPos.x+offsetX);
-		float tanRFovXDeg=Mathf.Tan(rFOVXDegree/2);//half of view angle on horizontal field
+		float tanHalfRFovX=Mathf.Tan(rFOVX/2);//half of view angle on horizontal field
 		// The distance at which a span fills the view is span / (2·tan(halfFOV)); with a 60° FOV
 		// and a 20-unit span that is about 17.3.
-		float minZAxisDstH=hStage/(2*tanRFovXDeg);
+		float minZAxisDstH=hStage/(2*tanHalfRFovX);
 		
 		//find the min distance that would put a desired vertical stage area in view of camera, based on camera's horizontal axis angle
 		//minimum vertical height to cover, considering target's position, machine's height and added veticalPadding
@@ -453,16 +452,16 @@ public class CameraController : MonoBehaviour {
         float rFOV = rFOVDegree * Mathf.Deg2Rad;
 		
         //view angle on horizontal field
-        float rFOVXDegree = 2* Mathf.Atan(Mathf.Tan(rFOV/2)*camera.aspect);
+        float rFOVX = 2* Mathf.Atan(Mathf.Tan(rFOV/2)*camera.aspect);
         float hDstHorGoal = machineTopRight.x-machineCorner.x;//minimum horizontal size to be shown
-		float hCameraViewAngle =Mathf.Tan(rFOVXDegree/2);
+		float tanHalfRFovX =Mathf.Tan(rFOVX/2);
 		//find the min distance that would put a desired horizontal stage area in view of camera, based on camera's horizontal rotation axis
-        float minZAxisDstH = hDstHorGoal/(2*hCameraViewAngle);//horizontal distance to set camera away from the themachine, to give view of the machine seamlessly in horizontal	
+        float minZAxisDstH = hDstHorGoal/(2*tanHalfRFovX);//horizontal distance to set camera away from the themachine, to give view of the machine seamlessly in horizontal	
 		
 		//find the min distance that would put a desired vertical stage area in view of camera, based on camera's horizontalaxis angle
         float vDstVerGoal = machineTopRight.y-machineCorner.y;//minimum vertical size to be shown
-		float vCameraViewAngle =Mathf.Tan(rFOV/2);
-        float minZAxisDstV = vDstVerGoal/(2*vCameraViewAngle);//vertical distance to set camera away from the themachine, to give view of the machine seamlessly in vertical
+		float tanHalfRFov =Mathf.Tan(rFOV/2);
+        float minZAxisDstV = vDstVerGoal/(2*tanHalfRFov);//vertical distance to set camera away from the themachine, to give view of the machine seamlessly in vertical
 			
         // Never closer than the minDistance field, even for a small machine.
         float minDistance = Mathf.Max( Mathf.Abs(minZAxisDstH),Mathf.Abs(minZAxisDstV),this.minDistance);//set z-axis distance smartly, to see all stage

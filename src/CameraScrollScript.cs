@@ -11,7 +11,7 @@ public class CameraScrollScript : MonoBehaviour {
   public float xMax;
 
   private Vector3 startPositionWorld, endPositionWorld, deltaPosition;
-  private float startTime, endTime, deltaTime;
+  private float startTime, endTime, dragDuration;
   private Vector3 scrollVelocity;
   private Vector3 startPositionScreen, lastPositionScreen;
   private Vector3 screenStartWorld;
@@ -125,7 +125,7 @@ public class CameraScrollScript : MonoBehaviour {
 					{
 						endTime = Time.time;
 						
-						deltaTime = endTime - startTime;
+						dragDuration = endTime - startTime;
 						
 						screenStartWorld = camera.ScreenToWorldPoint(new Vector3(
 							startPositionScreen.x, startPositionScreen.y, 
@@ -137,9 +137,9 @@ public class CameraScrollScript : MonoBehaviour {
 						
 						screenDelta = screenStartWorld - screenEndWorld;
 
-						// A release within the same frame as the press would give deltaTime 0 and
-						// an infinite velocity.
-						scrollVelocity = screenDelta/deltaTime;
+						// A release within the same frame as the press would give dragDuration 0
+						// and an infinite velocity.
+						scrollVelocity = screenDelta/dragDuration;
 					}
 
                 return true;
@@ -193,7 +193,7 @@ public class CameraScrollScript : MonoBehaviour {
 				{
 					endTime = Time.time;
 					
-					deltaTime = endTime - startTime;
+					dragDuration = endTime - startTime;
 					
 					screenStartWorld = camera.ScreenToWorldPoint(new Vector3(
 						startPositionScreen.x, startPositionScreen.y,
@@ -205,7 +205,7 @@ public class CameraScrollScript : MonoBehaviour {
 					
 					screenDelta = screenStartWorld - screenEndWorld;
 					
-					scrollVelocity = screenDelta/deltaTime;
+					scrollVelocity = screenDelta/dragDuration;
 				}
             
             return true;

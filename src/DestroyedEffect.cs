@@ -29,8 +29,8 @@ public class DestroyedEffect : MonoBehaviour
         foreach (var o in EffectOrigins)
         {
             // Offsets are in local space, rotated with the object, so effect points turn with it.
-            Vector3 offsets = t.rotation * o;
-            Vector3 position = t.position + offsets;
+            Vector3 offset = t.rotation * o;
+            Vector3 position = t.position + offset;
 
             if (Effect != null)
              {

@@ -8,7 +8,7 @@ public class GoatManager
 	// number of goats allowed
 	public int maxNumberOfGoats = 4;
 	public Vector3[] startingPositions;
-	string[] selectedGoat;
+	string[] selectedGoatNames;
 	string[] selectedGoatResourceName;
 	int[] initialLevelValues;
 	int[] finalLevelValues;
@@ -16,7 +16,8 @@ public class GoatManager
 	public GoatManager(Vector3[] pos)
 	{
 		startingPositions = pos;
-		// selectedGoat must be filled first, because both the level lookup and LoadGoats read it.
+		// selectedGoatNames must be filled first, because both the level lookup and LoadGoats read
+		// it.
 		FindGoatIndexes();
 		FindInitialGoatLevels();
 		LoadGoats();
@@ -24,12 +25,12 @@ public class GoatManager
 	
 	void FindGoatIndexes()
 	{
-		selectedGoat = new string[maxNumberOfGoats];
+		selectedGoatNames = new string[maxNumberOfGoats];
 		
 		for(int i=0; i<maxNumberOfGoats; i++)
 		{			
 			// A missing key reads as "none", the same value that marks an empty slot.
-			selectedGoat[i] = PlayerPrefs.GetString(PlayerPrefKeys.selectedGoatIndexs[i],"none");
+			selectedGoatNames[i] = PlayerPrefs.GetString(PlayerPrefKeys.selectedGoatIndexs[i],"none");
 		}
 	}
 	
@@ -37,21 +38,21 @@ public class GoatManager
 	{
 		initialLevelValues = new int[maxNumberOfGoats];
 		selectedGoatResourceName = new string[maxNumberOfGoats];
-		for(int i=0; i<selectedGoat.Length; i++)
+		for(int i=0; i<selectedGoatNames.Length; i++)
 		{
-			initialLevelValues[i] = GoatUtility.GetGoatLevel(selectedGoat[i]);
+			initialLevelValues[i] = GoatUtility.GetGoatLevel(selectedGoatNames[i]);
 			// The resource name is the goat name with its current level appended. A level of 2
 			// adds "2".
-			selectedGoatResourceName[i] = selectedGoat[i] + initialLevelValues[i];
+			selectedGoatResourceName[i] = selectedGoatNames[i] + initialLevelValues[i];
 		}
 	}
 	
 	void FindFinalGoatLevels()
 	{
 		finalLevelValues = new int[maxNumberOfGoats];
-		for(int i=0; i<selectedGoat.Length; i++)
+		for(int i=0; i<selectedGoatNames.Length; i++)
 		{
-			finalLevelValues[i] = GoatUtility.GetGoatLevel(selectedGoat[i]);
+			finalLevelValues[i] = GoatUtility.GetGoatLevel(selectedGoatNames[i]);
 		}
 	}
 	
@@ -59,7 +60,7 @@ public class GoatManager
 	{
 		for(int i=0; i<maxNumberOfGoats; i++)
 		{
-			if(selectedGoat[i] != "none")
+			if(selectedGoatNames[i] != "none")
 			{
 				// startingPositions needs maxNumberOfGoats entries. Each goat uses its slot's
 				// position, so empty slots leave gaps.
@@ -74,7 +75,7 @@ public class GoatManager
 		{
 			// The free slot is taken from the array read at construction. False means all slots
 			// were filled.
-			if(selectedGoat[i] == "none")
+			if(selectedGoatNames[i] == "none")
 			{
 				PlayerPrefs.SetString(PlayerPrefKeys.selectedGoatIndexs[i], name);
 				return true;
@@ -93,7 +94,7 @@ public class GoatManager
 		{
 			if(initialLevelValues[i] < finalLevelValues[i])
 			{
-				notifications.Add(new LevelUpNotificationParameters(selectedGoat[i],finalLevelValues[i]));
+				notifications.Add(new LevelUpNotificationParameters(selectedGoatNames[i],finalLevelValues[i]));
 			}
 		}
 		

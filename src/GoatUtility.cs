@@ -60,10 +60,10 @@ public static class GoatUtility {
 	}
 
 	public static int GetGoatLevel(string name) {
-		string exp = name + "Exp";
+		string expKey = name + "Exp";
 		// Experience is stored under name + "Exp", e.g. "JeffExp". A missing key reads as 0, which
 		// gives level 1.
-		float xp = PlayerPrefs.GetFloat(exp, 0);
+		float xp = PlayerPrefs.GetFloat(expKey, 0);
 		GoatType type;
 		if(!typeMapping.TryGetValue(name, out type)) {
 			type = GoatType.Unknown;

@@ -9,12 +9,12 @@ public class GuiRatioFixer : MonoBehaviour {
 	{
 		float currentRatio = (float)Screen.width / Screen.height;
 		
-		Vector3 temp = transform.localScale;
+		Vector3 scale = transform.localScale;
 		
 		// With a native ratio of 2.0 on a 1.6 screen, the x scale is multiplied by 1.25.
-		temp.x *= m_NativeRatio / currentRatio;
+		scale.x *= m_NativeRatio / currentRatio;
 		
-		transform.localScale = temp;
+		transform.localScale = scale;
 		
 	}
 	

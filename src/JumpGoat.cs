@@ -64,8 +64,8 @@ public class JumpGoat : Goat {
 
 				// Goat and tap are compared in screen space; only the direction is used, and
 				// JumpForce sets the size.
-				Vector2 obj = Camera.main.WorldToScreenPoint(transform.position);
-				Vector2 targetVector = t - obj;
+				Vector2 goatScreenPos = Camera.main.WorldToScreenPoint(transform.position);
+				Vector2 targetVector = t - goatScreenPos;
 				rigidbody.AddForce(targetVector.normalized * JumpForce, ForceMode.VelocityChange);
 
 				// Frame 4 stays shown in the air, because RunAnimation stops once hasJumped is

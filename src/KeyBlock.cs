@@ -19,11 +19,11 @@ public class KeyBlock : MachinePart {
 	}
 	
 	protected override void Destroy () {
-		foreach (GameObject part in forceFields) {
-			ForceField force = part.GetComponent<ForceField>();
-			if (force != null) {
+		foreach (GameObject forceFieldObject in forceFields) {
+			ForceField forceField = forceFieldObject.GetComponent<ForceField>();
+			if (forceField != null) {
 				// Fields only begin flickering here; each one destroys itself later.
-				force.PlayEffect();
+				forceField.PlayEffect();
 			}
 			
 		}

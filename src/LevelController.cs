@@ -74,10 +74,10 @@ public class LevelController : MonoBehaviour {
 		} else {
 			GameObject caged = GameObject.Find("Caged" + goatToUnlockName);
 			if (caged != null) {
-				LockedGoat l = caged.GetComponent<LockedGoat>();
+				LockedGoat lockedGoat = caged.GetComponent<LockedGoat>();
 				// A broken cage only sets a flag; the unlock is saved in EndLevel, and only if the
 				// level is won.
-				l.CageBroken += GoatUnlocked;
+				lockedGoat.CageBroken += GoatUnlocked;
 			}
 		}
 		SetupGoats();
@@ -123,9 +123,9 @@ public class LevelController : MonoBehaviour {
 		
 			if (t.phase == TouchPhase.Began) {
 				Vector2 p = t.position;
-				LevelLabel l = LevelLabel.GetInstance();
+				LevelLabel levelLabel = LevelLabel.GetInstance();
 				// Taps on the level buttons, and any tap while paused, must not launch the goat.
-				if (!l.hitButton(p) && goat.CanAttack()) {
+				if (!levelLabel.hitButton(p) && goat.CanAttack()) {
 					goat.Attack(p);
 				}
 			}
@@ -137,8 +137,8 @@ public class LevelController : MonoBehaviour {
 	private bool ProcessMouseControl() {
 		if (Input.GetMouseButtonDown(0)) {
 			Vector2 p = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-			LevelLabel l = LevelLabel.GetInstance();
-			if (!l.hitButton(p) && goat.CanAttack()) {
+			LevelLabel levelLabel = LevelLabel.GetInstance();
+			if (!levelLabel.hitButton(p) && goat.CanAttack()) {
 				goat.Attack(p);
 			}
 			return true;
@@ -332,8 +332,8 @@ public class LevelController : MonoBehaviour {
 		turnPoints += amount;
 		IncrementExperience(amount);
 		
-		LevelLabel l = LevelLabel.GetInstance();
-		l.updateScore(currentPoints);
+		LevelLabel levelLabel = LevelLabel.GetInstance();
+		levelLabel.updateScore(currentPoints);
 	}
 	
 	private void IncrementExperience(float amount) {
@@ -376,8 +376,8 @@ public class LevelController : MonoBehaviour {
 	
 	private void ShowNotifications() {
 		//Hide Level Controls
-		LevelLabel l = LevelLabel.GetInstance();
-		l.disable();
+		LevelLabel levelLabel = LevelLabel.GetInstance();
+		levelLabel.disable();
 		
 		//add goat notifications here while all the stuff is still there
 		notificationManager.AddNotificationRange(goatManager.addLevelUpNotifications());

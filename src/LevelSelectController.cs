@@ -127,8 +127,8 @@ public class LevelSelectController : MonoBehaviour {
         levelButtons = new LevelButton[levels.Length];
         for (int l = 0; l < levelButtons.Length; l++) {
             // The lock state is true for every level after the highest unlocked one.
-            bool state = l > highestUnlockedLevel;
-            levelButtons[l] = new LevelButton(levels[l], levelScoreTexts[l], levelLabelTexts[l], levelTexture, levelTexturePressed, lockTexture, state, l, levelScores[l], LevelUtility.levelScoresMax[l]);
+            bool isLocked = l > highestUnlockedLevel;
+            levelButtons[l] = new LevelButton(levels[l], levelScoreTexts[l], levelLabelTexts[l], levelTexture, levelTexturePressed, lockTexture, isLocked, l, levelScores[l], LevelUtility.levelScoresMax[l]);
             
             levelButtons[l].setColor (color);
         }

@@ -93,8 +93,8 @@ public class LockedGoat : MachinePart {
 		// Push the goat towards the screen
 		if (freed) {
 			// Movement is along world z toward the camera, whatever the goat's rotation.
-			Vector3 newPosition = new Vector3 (0, 0, -rateToLeaveScene) * Time.deltaTime;
-			transform.Translate (newPosition, Space.World);
+			Vector3 step = new Vector3 (0, 0, -rateToLeaveScene) * Time.deltaTime;
+			transform.Translate (step, Space.World);
 			transform.rotation = Quaternion.identity; // no rotation
 			rigidbody.freezeRotation = true; // don't let physics rotate it
 			

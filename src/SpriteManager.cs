@@ -61,12 +61,11 @@ public class SpriteManager
 	// based on the number of rows and columns in the sprite sheet.
 	public void SetCell(int index)
 	{
-		// With colCount 2, index 3 gives trueIndex 1 and replaceIndex 1, so the offset is
-		// (cellSize.x, 0).
-		int trueIndex = (index / colCount);
-		int replaceIndex = (index % colCount);
+		// With colCount 2, index 3 gives row 1 and column 1, so the offset is (cellSize.x, 0).
+		int row = (index / colCount);
+		int column = (index % colCount);
 		//calculates the offset for the texture being displayed
-		Vector2 offset = new Vector2(replaceIndex*cellSize.x,(cellSize.y-trueIndex*cellSize.y));
+		Vector2 offset = new Vector2(column*cellSize.x,(cellSize.y-row*cellSize.y));
 		renderer.material.SetTextureOffset("_MainTex", offset);
 	}
 	
@@ -80,14 +79,14 @@ public class SpriteManager
 		
 		for(int i = 0; i < total; i++){
 
-			// k grows past 1 along the sheet and relies on Repeat wrapping. With 4 columns, i = 5
-			// gives 1.25, which shows as 0.25.
-			float k = (float)i / (float)colCount;
+			// offsetX grows past 1 along the sheet and relies on Repeat wrapping. With 4 columns,
+			// i = 5 gives 1.25, which shows as 0.25.
+			float offsetX = (float)i / colCount;
 			// With 2 rows, cells in the first row get an offset of 0.5 and those in the second row
 			// get 0.
-			float m = size.y - ((i/colCount) * size.y);
+			float offsetY = size.y - ((i/colCount) * size.y);
 			
-			offsetIndex[i] = new Vector2(k, m);
+			offsetIndex[i] = new Vector2(offsetX, offsetY);
 		}
 	}
 	

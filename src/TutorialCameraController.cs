@@ -236,7 +236,7 @@ public class TutorialCameraController : MonoBehaviour {
 		
 		Machine machineScript = machine.GetComponent<Machine>();
 		Rect machineBoundingRect = machineScript.GetBounds();
-		Vector3 bottomLeft = new Vector3(machineBoundingRect.xMax, machineBoundingRect.yMin, 0);
+		Vector3 bottomRight = new Vector3(machineBoundingRect.xMax, machineBoundingRect.yMin, 0);
 		
 		// Left and right buffers
 		float leftBuffer= 5;
@@ -249,23 +249,23 @@ public class TutorialCameraController : MonoBehaviour {
 		// If the goat would sit below the top of the machine, the buffer covers the machine's full
 		// height so the machine stays in view.
 		if (goatPosition.y + topBuffer 
-				< bottomLeft.y + machineScript.height + machineScript.offsetY) {
+				< bottomRight.y + machineScript.height + machineScript.offsetY) {
 			bottomBuffer = machineScript.height+machineScript.offsetY;
 		} else {
 			bottomBuffer = machineScript.offsetY;
 		}
 		
 		// Working out horizontal distance we need
-		float horizNeededDistance = (bottomLeft.x + leftBuffer) - (goatPosition.x + baseBuffer);
-		float horizRightAngle = Mathf.Tan(horizFov/2);
+		float horizNeededDistance = (bottomRight.x + leftBuffer) - (goatPosition.x + baseBuffer);
+		float tanHalfHorizFov = Mathf.Tan(horizFov/2);
 		// The needed width is divided by 2·tan(fov/2), the view width per unit of distance. For a
 		// width of 20 and a 90° FOV the distance is 10.
-		float horizCameraDistance = horizNeededDistance / (2*horizRightAngle);
+		float horizCameraDistance = horizNeededDistance / (2*tanHalfHorizFov);
 		
 		// Working how out how far above the goat we need
-		float verticalNeededDistance = (bottomLeft.y + bottomBuffer) - (goatPosition.y + topBuffer);
-		float verticalRightAngle = Mathf.Tan(vertFov/2);
-		float verticalCameraDistance = verticalNeededDistance / (2*verticalRightAngle);
+		float verticalNeededDistance = (bottomRight.y + bottomBuffer) - (goatPosition.y + topBuffer);
+		float tanHalfVertFov = Mathf.Tan(vertFov/2);
+		float verticalCameraDistance = verticalNeededDistance / (2*tanHalfVertFov);
 		
 		// The camera needs to stay close enough to see both the machine and the goat
 		float cameraDistance= Mathf.Max (Mathf.Abs(horizCameraDistance), 
@@ -301,12 +301,12 @@ public class TutorialCameraController : MonoBehaviour {
 		float horizFov = 2.0f * Mathf.Atan (Mathf.Tan(vertFov/2) * camera.aspect);
 		
 		float horizNeededDistance = topRight.x - bottomLeft.x;
-		float horizRightAngle = Mathf.Tan(horizFov/2);
-		float horizCameraDistance = horizNeededDistance / (2*horizRightAngle);
+		float tanHalfHorizFov = Mathf.Tan(horizFov/2);
+		float horizCameraDistance = horizNeededDistance / (2*tanHalfHorizFov);
 		
 		float verticalNeededDistance = topRight.y - bottomLeft.y;
-		float verticalRightAngle = Mathf.Tan(vertFov/2);
-		float verticalCameraDistance = verticalNeededDistance / (2*verticalRightAngle);
+		float tanHalfVertFov = Mathf.Tan(vertFov/2);
+		float verticalCameraDistance = verticalNeededDistance / (2*tanHalfVertFov);
 		
 		
 		float cameraDistance= Mathf.Max (Mathf.Abs(horizCameraDistance), 

@@ -101,10 +101,10 @@ public class TutorialJumpGoat : MonoBehaviour {
 		
 		// A rate per axis covers the tree-to-launcher distance in secondsToReachReadyPosition.
 		// With defaults (6,10) to (10,1) in 1 s, this gives 4 across and 9 down per second.
-		float xSpeed = readyPosition.x - startingPosition.x;
-		float ySpeed = startingPosition.y - readyPosition.y;
-		rateToApproachReadyPosition= new Vector2 (xSpeed/secondsToReachReadyPosition,
-				ySpeed/secondsToReachReadyPosition);
+		float xDistance = readyPosition.x - startingPosition.x;
+		float yDistance = startingPosition.y - readyPosition.y;
+		rateToApproachReadyPosition= new Vector2 (xDistance/secondsToReachReadyPosition,
+				yDistance/secondsToReachReadyPosition);
 		
 		// One full backward spin over the drop.
 		ninjaFlipRate = -360 / secondsToReachReadyPosition;

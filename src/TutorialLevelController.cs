@@ -12,7 +12,7 @@ public class TutorialLevelController : MonoBehaviour
 	/// <summary>
 	/// Screen-space point passed to the goat's attack once the jump notice closes.
 	/// </summary>
-	Vector2 t = new Vector2 (540, 296);
+	Vector2 jumpTarget = new Vector2 (540, 296);
 	
 	TutorialJumpGoat goat;
 	
@@ -162,7 +162,7 @@ public class TutorialLevelController : MonoBehaviour
 		Time.timeScale = 1;
 		// Relies on goat having been set by GoatSelected; it is null before selection and after
 		// death.
-		goat.Attack (t);
+		goat.Attack (jumpTarget);
 	}
 
 	void AtEndHandler()
@@ -227,10 +227,10 @@ public class TutorialLevelController : MonoBehaviour
 	/// </summary>
 	void SetupGoats()
 	{
-		GameObject go1 = GameObject.Find("TutorialGoat");
-		TutorialJumpGoat g1 = go1.GetComponent<TutorialJumpGoat>();
-		g1.GoatSelected += this.GoatSelected;
-		g1.GoatDied += this.GoatDied;
+		GameObject goatObject = GameObject.Find("TutorialGoat");
+		TutorialJumpGoat tutorialGoat = goatObject.GetComponent<TutorialJumpGoat>();
+		tutorialGoat.GoatSelected += this.GoatSelected;
+		tutorialGoat.GoatDied += this.GoatDied;
 	}
 
 	/// <summary>

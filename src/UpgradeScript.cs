@@ -9,13 +9,13 @@ public class UpgradeScript : MonoBehaviour {
 	public GUITexture upgrade2;
 	public GUITexture upgrade3;
 
-	private Upgrade [] bob = new Upgrade[3];
+	private Upgrade [] upgrades = new Upgrade[3];
 	// Use this for initializatione
 	void Start () {
 		// Starts with step 1 owned, step 2 available, and step 3 unavailable.
-		bob[0] = new Upgrade(upgrade1, 1, true, true);
-		bob[1] = new Upgrade(upgrade2, 2, true, false);
-		bob[2] = new Upgrade(upgrade3, 3, false, false);
+		upgrades[0] = new Upgrade(upgrade1, 1, true, true);
+		upgrades[1] = new Upgrade(upgrade2, 2, true, false);
+		upgrades[2] = new Upgrade(upgrade3, 3, false, false);
 	}
 	
 	// Update is called once per frame
@@ -32,25 +32,25 @@ public class UpgradeScript : MonoBehaviour {
 			if(upgrade1.HitTest(mousePos))
 			{
 				// A step can be bought only once and only while available.
-				if(bob[0].isAvailable() && !bob[0].isOwned())
+				if(upgrades[0].isAvailable() && !upgrades[0].isOwned())
 				{
-					bob[0].setOwned(true);
-					bob[1].setAvailable(true);
+					upgrades[0].setOwned(true);
+					upgrades[1].setAvailable(true);
 				}
 			}
 			else if(upgrade2.HitTest(mousePos))
 			{
-				if(bob[1].isAvailable() && !bob[1].isOwned())
+				if(upgrades[1].isAvailable() && !upgrades[1].isOwned())
 				{
-					bob[1].setOwned(true);
-					bob[2].setAvailable(true);
+					upgrades[1].setOwned(true);
+					upgrades[2].setAvailable(true);
 				}
 			}
 			else if(upgrade3.HitTest(mousePos))
 			{				
-				if(bob[2].isAvailable() && !bob[2].isOwned())
+				if(upgrades[2].isAvailable() && !upgrades[2].isOwned())
 				{
-					bob[2].setOwned(true);
+					upgrades[2].setOwned(true);
 				}
 			}
 			return true;
